@@ -149,8 +149,8 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
 
     /// <summary>
     /// Runs the handler bound to an action id. For each id an init handler is tried first when init
-    /// is true; only an init Success returns early, any other init result falls through to the tick
-    /// handler. The full-signature tick handler wins over the short one, which wins over the
+    /// is true; an init Failure returns Failure at once, any other init result falls through to the
+    /// tick handler. The full-signature tick handler wins over the short one, which wins over the
     /// property getter. With no tick handler, or for an unknown id, agent.Tick handles the call.
     /// </summary>
     public override Behave.Runtime.BehaveResult TickAgent(Behave.Runtime.IAgent agent, int id, bool init, Behave.Runtime.Tree sender, string stringParameter, float floatParameter, object data)
@@ -167,20 +167,20 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
         {
             if (AIFFollowAndAttackTarget!=null)
             {
-                // An init result of Running or Failure is discarded here; the tick handler still
+                // An init result of Running or Success is discarded here; the tick handler still
                 // runs on the same call.
-                if (AIFFollowAndAttackTarget(sender, stringParameter, floatParameter, agent, data)==Behave.Runtime.BehaveResult.Success)
+                if (AIFFollowAndAttackTarget(sender, stringParameter, floatParameter, agent, data)==Behave.Runtime.BehaveResult.Failure)
                 {
                     activeID = -1;
-                    return Behave.Runtime.BehaveResult.Success;
+                    return Behave.Runtime.BehaveResult.Failure;
                 }
             }
             else if (AIFSFollowAndAttackTarget!=null)
             {
-                if (AIFSFollowAndAttackTarget(sender)==Behave.Runtime.BehaveResult.Success)
+                if (AIFSFollowAndAttackTarget(sender)==Behave.Runtime.BehaveResult.Failure)
                 {
                     activeID = -1;
-                    return Behave.Runtime.BehaveResult.Success;
+                    return Behave.Runtime.BehaveResult.Failure;
                 }
             }
         }
@@ -211,18 +211,18 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
         {
             if (AIFMoveToDestination!=null)
             {
-                if (AIFMoveToDestination(sender, stringParameter, floatParameter, agent, data)==Behave.Runtime.BehaveResult.Success)
+                if (AIFMoveToDestination(sender, stringParameter, floatParameter, agent, data)==Behave.Runtime.BehaveResult.Failure)
                 {
                     activeID = -1;
-                    return Behave.Runtime.BehaveResult.Success;
+                    return Behave.Runtime.BehaveResult.Failure;
                 }
             }
             else if (AIFSMoveToDestination!=null)
             {
-                if (AIFSMoveToDestination(sender)==Behave.Runtime.BehaveResult.Success)
+                if (AIFSMoveToDestination(sender)==Behave.Runtime.BehaveResult.Failure)
                 {
                     activeID = -1;
-                    return Behave.Runtime.BehaveResult.Success;
+                    return Behave.Runtime.BehaveResult.Failure;
                 }
             }
         }
@@ -253,18 +253,18 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
         {
             if (AIFCheckHPAndLookAround!=null)
             {
-                if (AIFCheckHPAndLookAround(sender, stringParameter, floatParameter, agent, data)==Behave.Runtime.BehaveResult.Success)
+                if (AIFCheckHPAndLookAround(sender, stringParameter, floatParameter, agent, data)==Behave.Runtime.BehaveResult.Failure)
                 {
                     activeID = -1;
-                    return Behave.Runtime.BehaveResult.Success;
+                    return Behave.Runtime.BehaveResult.Failure;
                 }
             }
             else if (AIFSCheckHPAndLookAround!=null)
             {
-                if (AIFSCheckHPAndLookAround(sender)==Behave.Runtime.BehaveResult.Success)
+                if (AIFSCheckHPAndLookAround(sender)==Behave.Runtime.BehaveResult.Failure)
                 {
                     activeID = -1;
-                    return Behave.Runtime.BehaveResult.Success;
+                    return Behave.Runtime.BehaveResult.Failure;
                 }
             }
         }
@@ -322,9 +322,9 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
 		
         if (ARFPFollowAndAttackTarget!=null)
         {
-            // A property setter has no other input, so Failure is passed as the value when
+            // A property setter has no other input, so Success is passed as the value when
             // resetting through it.
-            ARFPFollowAndAttackTarget(Behave.Runtime.BehaveResult.Failure);
+            ARFPFollowAndAttackTarget(Behave.Runtime.BehaveResult.Success);
             activeID = -1;
             return;
         }
@@ -346,7 +346,7 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
 		
         if (ARFPMoveToDestination!=null)
         {
-            ARFPMoveToDestination(Behave.Runtime.BehaveResult.Failure);
+            ARFPMoveToDestination(Behave.Runtime.BehaveResult.Success);
             activeID = -1;
             return;
         }
@@ -368,7 +368,7 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
 		
         if (ARFPCheckHPAndLookAround!=null)
         {
-            ARFPCheckHPAndLookAround(Behave.Runtime.BehaveResult.Failure);
+            ARFPCheckHPAndLookAround(Behave.Runtime.BehaveResult.Success);
             activeID = -1;
             return;
         }

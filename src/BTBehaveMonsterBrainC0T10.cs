@@ -1,0 +1,674 @@
+using System;
+using Behave.Runtime;
+
+public class BTBehaveMonsterBrainC0T10 : Tree
+{
+    internal BTBehaveMonsterBrainC0T10(IAgent agent, bool reflectAgent)
+    {
+        Core.Init();
+        base.Init(agent);
+
+        if (reflectAgent) ReflectForwards(agent);
+    }
+
+    internal BTBehaveMonsterBrainC0T10(IAgent agent)
+        : this(agent, true)
+    {
+    }
+
+    internal BTBehaveMonsterBrainC0T10()
+    {
+        Core.Init();
+    }
+
+    float lastTickTime;
+    int lastTicked;
+    BLBehaveMonsterBrain.ContextType activeContext;
+    bool m_Init;
+    int activeComponent = -1;
+    int activeID = -1;
+    BLBehaveMonsterBrain.ActionType lastTickedAction = BLBehaveMonsterBrain.ActionType.Unknown;
+    BLBehaveMonsterBrain.DecoratorType lastTickedDecorator = BLBehaveMonsterBrain.DecoratorType.Unknown;
+    bool init1 = true;
+    bool init3 = true;
+
+    public override int ActiveContext { get { return (int)activeContext; } }
+    public override float Frequency { get { return 1f; } }
+    public override int ActiveID { get { return activeID; } }
+    public override int LastTicked { get { return lastTicked; } }
+
+    public override int LastTickedAction
+    {
+        get { return (int)lastTickedAction; }
+        set { lastTickedAction = (BLBehaveMonsterBrain.ActionType)value; lastTicked = (int)lastTickedAction; }
+    }
+
+    public override int LastTickedDecorator
+    {
+        get { return (int)lastTickedDecorator; }
+        set { lastTickedDecorator = (BLBehaveMonsterBrain.DecoratorType)value; lastTicked = (int)lastTickedDecorator; }
+    }
+
+    public override float LastTickTime { get { return lastTickTime; } }
+    public override string Name { get { return "SkeletonWorld.ExplosAndFollowAttack"; } }
+    public override string ToString() { return Name; }
+    public override int ActiveComponent { get { return activeComponent; } }
+    public override bool TickInit { get { return m_Init; } }
+    public override int DataSize { get { return 53; } }
+    public override bool DebugAvailable { get { return false; } }
+    public override object AssetData { get { return null; } }
+    public override object ActiveAssetComponent { get { return null; } }
+    public override object ActiveReferenceTree { get { return null; } }
+
+    public override BehaveResult Tick(IAgent agent, Tree sender, object data)
+    {
+        activeContext = (BLBehaveMonsterBrain.ContextType)sender.ActiveContext;
+        lastTickTime = Resources.Time;
+
+        BehaveResult result = Tick0(agent, sender, data);
+
+        if (result != BehaveResult.Running && sender == this) Reset(agent, sender, data);
+        return result;
+    }
+
+    public override void Reset(IAgent agent, Tree sender, object data)
+    {
+        lastTickedAction = BLBehaveMonsterBrain.ActionType.Unknown;
+        lastTickedDecorator = BLBehaveMonsterBrain.DecoratorType.Unknown;
+        activeContext = BLBehaveMonsterBrain.ContextType.Unknown;
+
+        Reset0(agent, sender, data);
+    }
+
+    public override BehaveResult TickAgent(IAgent agent, int id, bool init, Tree sender, string stringParameter, float floatParameter, object data)
+    {
+        activeID = id;
+        m_Init = init;
+
+        BehaveResult result;
+
+        switch (id)
+        {
+            case (int)BLBehaveMonsterBrain.ActionType.CheckSteps:
+                {
+                    if (init)
+                    {
+                        // An init Failure ends the step before any tick handler runs.
+                        if (AIFCheckSteps != null) { if (AIFCheckSteps(sender, stringParameter, floatParameter, agent, data) == BehaveResult.Failure) { activeID = -1; return BehaveResult.Failure; } }
+                        else if (AIFSCheckSteps != null) { if (AIFSCheckSteps(sender) == BehaveResult.Failure) { activeID = -1; return BehaveResult.Failure; } }
+                    }
+
+                    if (ATFCheckSteps != null) { result = ATFCheckSteps(sender, stringParameter, floatParameter, agent, data); activeID = -1; return result; }
+                    else if (ATFSCheckSteps != null) { result = ATFSCheckSteps(sender); activeID = -1; return result; }
+                    else if (ATFPCheckSteps != null) { result = ATFPCheckSteps(); activeID = -1; return result; }
+                    break;
+                }
+            case (int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget:
+                {
+                    if (init)
+                    {
+                        if (AIFFollowAndAttackTarget != null) { if (AIFFollowAndAttackTarget(sender, stringParameter, floatParameter, agent, data) == BehaveResult.Failure) { activeID = -1; return BehaveResult.Failure; } }
+                        else if (AIFSFollowAndAttackTarget != null) { if (AIFSFollowAndAttackTarget(sender) == BehaveResult.Failure) { activeID = -1; return BehaveResult.Failure; } }
+                    }
+
+                    if (ATFFollowAndAttackTarget != null) { result = ATFFollowAndAttackTarget(sender, stringParameter, floatParameter, agent, data); activeID = -1; return result; }
+                    else if (ATFSFollowAndAttackTarget != null) { result = ATFSFollowAndAttackTarget(sender); activeID = -1; return result; }
+                    else if (ATFPFollowAndAttackTarget != null) { result = ATFPFollowAndAttackTarget(); activeID = -1; return result; }
+                    break;
+                }
+        }
+
+        result = agent.Tick(sender, init);
+
+        activeID = -1;
+        return result;
+    }
+
+    public override void ResetAgent(IAgent agent, int id, Tree sender, string stringParameter, float floatParameter, object data)
+    {
+        activeID = id;
+
+        switch (id)
+        {
+            case (int)BLBehaveMonsterBrain.ActionType.CheckSteps:
+                {
+                    if (ARFCheckSteps != null) { ARFCheckSteps(sender, stringParameter, floatParameter, agent, data); activeID = -1; return; }
+                    else if (ARFSCheckSteps != null) { ARFSCheckSteps(sender); activeID = -1; return; }
+                    else if (ARFPCheckSteps != null) { ARFPCheckSteps(BehaveResult.Success); activeID = -1; return; }
+                    break;
+                }
+            case (int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget:
+                {
+                    if (ARFFollowAndAttackTarget != null) { ARFFollowAndAttackTarget(sender, stringParameter, floatParameter, agent, data); activeID = -1; return; }
+                    else if (ARFSFollowAndAttackTarget != null) { ARFSFollowAndAttackTarget(sender); activeID = -1; return; }
+                    else if (ARFPFollowAndAttackTarget != null) { ARFPFollowAndAttackTarget(BehaveResult.Success); activeID = -1; return; }
+                    break;
+                }
+        }
+
+        agent.Reset(sender);
+        activeID = -1;
+    }
+
+    public override void SetInitForward(int id, TickForward init)
+    {
+        switch (id)
+        {
+            case (int)BLBehaveMonsterBrain.ActionType.CheckSteps:
+                AIFCheckSteps = init;
+                if (init != null) AIFSCheckSteps = null;
+                break;
+            case (int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget:
+                AIFFollowAndAttackTarget = init;
+                if (init != null) AIFSFollowAndAttackTarget = null;
+                break;
+            default:
+                Resources.LogError("Unable to register init forward for ID " + id + " - IsAction: " + BLBehaveMonsterBrain.IsAction(id) + ", IsDecorator: " + BLBehaveMonsterBrain.IsDecorator(id) + ".");
+                break;
+        }
+    }
+
+    public override void SetTickForward(int id, TickForward tick)
+    {
+        switch (id)
+        {
+            case (int)BLBehaveMonsterBrain.ActionType.CheckSteps:
+                ATFCheckSteps = tick;
+                if (tick != null) ATFSCheckSteps = null;
+                if (tick != null) ATFPCheckSteps = null;
+                break;
+            case (int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget:
+                ATFFollowAndAttackTarget = tick;
+                if (tick != null) ATFSFollowAndAttackTarget = null;
+                if (tick != null) ATFPFollowAndAttackTarget = null;
+                break;
+            default:
+                Resources.LogError("Unable to register tick forward for ID " + id + " - IsAction: " + BLBehaveMonsterBrain.IsAction(id) + ", IsDecorator: " + BLBehaveMonsterBrain.IsDecorator(id) + ".");
+                break;
+        }
+    }
+
+    public override void SetResetForward(int id, ResetForward reset)
+    {
+        switch (id)
+        {
+            case (int)BLBehaveMonsterBrain.ActionType.CheckSteps:
+                ARFCheckSteps = reset;
+                if (reset != null) ARFSCheckSteps = null;
+                if (reset != null) ARFPCheckSteps = null;
+                break;
+            case (int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget:
+                ARFFollowAndAttackTarget = reset;
+                if (reset != null) ARFSFollowAndAttackTarget = null;
+                if (reset != null) ARFPFollowAndAttackTarget = null;
+                break;
+            default:
+                Resources.LogError("Unable to register reset forward for ID " + id + " - IsAction: " + BLBehaveMonsterBrain.IsAction(id) + ", IsDecorator: " + BLBehaveMonsterBrain.IsDecorator(id) + ".");
+                break;
+        }
+    }
+
+    public override void SetInitForward(int id, TickForwardShort init)
+    {
+        switch (id)
+        {
+            case (int)BLBehaveMonsterBrain.ActionType.CheckSteps:
+                AIFSCheckSteps = init;
+                if (init != null) AIFCheckSteps = null;
+                break;
+            case (int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget:
+                AIFSFollowAndAttackTarget = init;
+                if (init != null) AIFFollowAndAttackTarget = null;
+                break;
+            default:
+                Resources.LogError("Unable to register init forward for ID " + id + " - IsAction: " + BLBehaveMonsterBrain.IsAction(id) + ", IsDecorator: " + BLBehaveMonsterBrain.IsDecorator(id) + ".");
+                break;
+        }
+    }
+
+    public override void SetTickForward(int id, TickForwardShort tick)
+    {
+        switch (id)
+        {
+            case (int)BLBehaveMonsterBrain.ActionType.CheckSteps:
+                ATFSCheckSteps = tick;
+                if (tick != null) ATFCheckSteps = null;
+                if (tick != null) ATFPCheckSteps = null;
+                break;
+            case (int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget:
+                ATFSFollowAndAttackTarget = tick;
+                if (tick != null) ATFFollowAndAttackTarget = null;
+                if (tick != null) ATFPFollowAndAttackTarget = null;
+                break;
+            default:
+                Resources.LogError("Unable to register tick forward for ID " + id + " - IsAction: " + BLBehaveMonsterBrain.IsAction(id) + ", IsDecorator: " + BLBehaveMonsterBrain.IsDecorator(id) + ".");
+                break;
+        }
+    }
+
+    public override void SetResetForward(int id, ResetForwardShort reset)
+    {
+        switch (id)
+        {
+            case (int)BLBehaveMonsterBrain.ActionType.CheckSteps:
+                ARFSCheckSteps = reset;
+                if (reset != null) ARFCheckSteps = null;
+                if (reset != null) ARFPCheckSteps = null;
+                break;
+            case (int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget:
+                ARFSFollowAndAttackTarget = reset;
+                if (reset != null) ARFFollowAndAttackTarget = null;
+                if (reset != null) ARFPFollowAndAttackTarget = null;
+                break;
+            default:
+                Resources.LogError("Unable to register reset forward for ID " + id + " - IsAction: " + BLBehaveMonsterBrain.IsAction(id) + ", IsDecorator: " + BLBehaveMonsterBrain.IsDecorator(id) + ".");
+                break;
+        }
+    }
+
+    public override void SetTickForward(int id, TickForwardProperty tick)
+    {
+        switch (id)
+        {
+            case (int)BLBehaveMonsterBrain.ActionType.CheckSteps:
+                ATFPCheckSteps = tick;
+                if (tick != null) ATFCheckSteps = null;
+                if (tick != null) ATFSCheckSteps = null;
+                break;
+            case (int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget:
+                ATFPFollowAndAttackTarget = tick;
+                if (tick != null) ATFFollowAndAttackTarget = null;
+                if (tick != null) ATFSFollowAndAttackTarget = null;
+                break;
+            default:
+                Resources.LogError("Unable to register tick forward for ID " + id + " - IsAction: " + BLBehaveMonsterBrain.IsAction(id) + ", IsDecorator: " + BLBehaveMonsterBrain.IsDecorator(id) + ".");
+                break;
+        }
+    }
+
+    public override void SetResetForward(int id, ResetForwardProperty reset)
+    {
+        switch (id)
+        {
+            case (int)BLBehaveMonsterBrain.ActionType.CheckSteps:
+                ARFPCheckSteps = reset;
+                if (reset != null) ARFCheckSteps = null;
+                if (reset != null) ARFSCheckSteps = null;
+                break;
+            case (int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget:
+                ARFPFollowAndAttackTarget = reset;
+                if (reset != null) ARFFollowAndAttackTarget = null;
+                if (reset != null) ARFSFollowAndAttackTarget = null;
+                break;
+            default:
+                Resources.LogError("Unable to register reset forward for ID " + id + " - IsAction: " + BLBehaveMonsterBrain.IsAction(id) + ", IsDecorator: " + BLBehaveMonsterBrain.IsDecorator(id) + ".");
+                break;
+        }
+    }
+
+    public override void ReflectForwards(object target)
+    {
+        if (target == null) return;
+
+        System.Type targetType = target.GetType();
+
+        System.Reflection.MethodInfo M;
+        System.Reflection.MethodInfo InitM;
+        System.Reflection.MethodInfo TickM;
+        System.Reflection.MethodInfo ResetM;
+        System.Reflection.PropertyInfo P;
+
+        bool isShort;
+        bool hasShort;
+        bool hasShortReset;
+        bool hasProperty;
+        bool hasPropertyReset;
+
+        isShort = false;
+        hasShort = false;
+        hasShortReset = false;
+        hasProperty = false;
+        hasPropertyReset = false;
+
+        M = targetType.GetMethod("InitCheckStepsAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod, null, new System.Type[] { typeof(Tree), typeof(string), typeof(float), typeof(IAgent), typeof(object) }, null);
+        if (M != null) { if (M.ReturnType != typeof(BehaveResult)) M = null; }
+
+        InitM = M;
+
+        M = targetType.GetMethod("TickCheckStepsAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod, null, new System.Type[] { typeof(Tree), typeof(string), typeof(float), typeof(IAgent), typeof(object) }, null);
+        if (M != null) { if (M.ReturnType != typeof(BehaveResult)) M = null; }
+
+        TickM = M;
+
+        M = targetType.GetMethod("ResetCheckStepsAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod, null, new System.Type[] { typeof(Tree), typeof(string), typeof(float), typeof(IAgent), typeof(object) }, null);
+        if (M != null) { if (M.ReturnType != typeof(void)) M = null; }
+
+        ResetM = M;
+
+        if (InitM == null)
+        {
+            M = targetType.GetMethod("InitCheckStepsAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod, null, new System.Type[] { typeof(Tree) }, null);
+            if (M != null) { if (M.ReturnType != typeof(BehaveResult)) M = null; }
+
+            InitM = M;
+
+            isShort = InitM != null;
+        }
+
+        if (TickM == null)
+        {
+            M = targetType.GetMethod("TickCheckStepsAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod, null, new System.Type[] { typeof(Tree) }, null);
+            if (M != null) { if (M.ReturnType != typeof(BehaveResult)) M = null; }
+
+            TickM = M;
+
+            hasShort = TickM != null;
+        }
+
+        if (ResetM == null)
+        {
+            M = targetType.GetMethod("ResetCheckStepsAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod, null, new System.Type[] { typeof(Tree) }, null);
+            if (M != null) { if (M.ReturnType != typeof(void)) M = null; }
+
+            ResetM = M;
+
+            hasShortReset = ResetM != null;
+        }
+
+        P = targetType.GetProperty("CheckStepsAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod, null, typeof(BehaveResult), new System.Type[0], null);
+
+        if (P != null)
+        {
+            if (TickM == null) { TickM = P.GetGetMethod(); hasProperty = true; }
+            if (ResetM == null) { ResetM = P.GetSetMethod(); hasPropertyReset = true; }
+        }
+
+        if (InitM != null)
+        {
+            if (isShort) SetInitForward((int)BLBehaveMonsterBrain.ActionType.CheckSteps, (TickForwardShort)System.Delegate.CreateDelegate(typeof(TickForwardShort), target, InitM));
+            else SetInitForward((int)BLBehaveMonsterBrain.ActionType.CheckSteps, (TickForward)System.Delegate.CreateDelegate(typeof(TickForward), target, InitM));
+        }
+
+        if (TickM != null)
+        {
+            if (hasProperty) SetTickForward((int)BLBehaveMonsterBrain.ActionType.CheckSteps, (TickForwardProperty)System.Delegate.CreateDelegate(typeof(TickForwardProperty), target, TickM));
+            else if (hasShort) SetTickForward((int)BLBehaveMonsterBrain.ActionType.CheckSteps, (TickForwardShort)System.Delegate.CreateDelegate(typeof(TickForwardShort), target, TickM));
+            else SetTickForward((int)BLBehaveMonsterBrain.ActionType.CheckSteps, (TickForward)System.Delegate.CreateDelegate(typeof(TickForward), target, TickM));
+        }
+
+        if (ResetM != null)
+        {
+            if (hasPropertyReset) SetResetForward((int)BLBehaveMonsterBrain.ActionType.CheckSteps, (ResetForwardProperty)System.Delegate.CreateDelegate(typeof(ResetForwardProperty), target, ResetM));
+            else if (hasShortReset) SetResetForward((int)BLBehaveMonsterBrain.ActionType.CheckSteps, (ResetForwardShort)System.Delegate.CreateDelegate(typeof(ResetForwardShort), target, ResetM));
+            else SetResetForward((int)BLBehaveMonsterBrain.ActionType.CheckSteps, (ResetForward)System.Delegate.CreateDelegate(typeof(ResetForward), target, ResetM));
+        }
+
+        isShort = false;
+        hasShort = false;
+        hasShortReset = false;
+        hasProperty = false;
+        hasPropertyReset = false;
+
+        M = targetType.GetMethod("InitFollowAndAttackTargetAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod, null, new System.Type[] { typeof(Tree), typeof(string), typeof(float), typeof(IAgent), typeof(object) }, null);
+        if (M != null) { if (M.ReturnType != typeof(BehaveResult)) M = null; }
+
+        InitM = M;
+
+        M = targetType.GetMethod("TickFollowAndAttackTargetAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod, null, new System.Type[] { typeof(Tree), typeof(string), typeof(float), typeof(IAgent), typeof(object) }, null);
+        if (M != null) { if (M.ReturnType != typeof(BehaveResult)) M = null; }
+
+        TickM = M;
+
+        M = targetType.GetMethod("ResetFollowAndAttackTargetAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod, null, new System.Type[] { typeof(Tree), typeof(string), typeof(float), typeof(IAgent), typeof(object) }, null);
+        if (M != null) { if (M.ReturnType != typeof(void)) M = null; }
+
+        ResetM = M;
+
+        if (InitM == null)
+        {
+            M = targetType.GetMethod("InitFollowAndAttackTargetAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod, null, new System.Type[] { typeof(Tree) }, null);
+            if (M != null) { if (M.ReturnType != typeof(BehaveResult)) M = null; }
+
+            InitM = M;
+
+            isShort = InitM != null;
+        }
+
+        if (TickM == null)
+        {
+            M = targetType.GetMethod("TickFollowAndAttackTargetAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod, null, new System.Type[] { typeof(Tree) }, null);
+            if (M != null) { if (M.ReturnType != typeof(BehaveResult)) M = null; }
+
+            TickM = M;
+
+            hasShort = TickM != null;
+        }
+
+        if (ResetM == null)
+        {
+            M = targetType.GetMethod("ResetFollowAndAttackTargetAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod, null, new System.Type[] { typeof(Tree) }, null);
+            if (M != null) { if (M.ReturnType != typeof(void)) M = null; }
+
+            ResetM = M;
+
+            hasShortReset = ResetM != null;
+        }
+
+        P = targetType.GetProperty("FollowAndAttackTargetAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod, null, typeof(BehaveResult), new System.Type[0], null);
+
+        if (P != null)
+        {
+            if (TickM == null) { TickM = P.GetGetMethod(); hasProperty = true; }
+            if (ResetM == null) { ResetM = P.GetSetMethod(); hasPropertyReset = true; }
+        }
+
+        if (InitM != null)
+        {
+            if (isShort) SetInitForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (TickForwardShort)System.Delegate.CreateDelegate(typeof(TickForwardShort), target, InitM));
+            else SetInitForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (TickForward)System.Delegate.CreateDelegate(typeof(TickForward), target, InitM));
+        }
+
+        if (TickM != null)
+        {
+            if (hasProperty) SetTickForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (TickForwardProperty)System.Delegate.CreateDelegate(typeof(TickForwardProperty), target, TickM));
+            else if (hasShort) SetTickForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (TickForwardShort)System.Delegate.CreateDelegate(typeof(TickForwardShort), target, TickM));
+            else SetTickForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (TickForward)System.Delegate.CreateDelegate(typeof(TickForward), target, TickM));
+        }
+
+        if (ResetM != null)
+        {
+            if (hasPropertyReset) SetResetForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (ResetForwardProperty)System.Delegate.CreateDelegate(typeof(ResetForwardProperty), target, ResetM));
+            else if (hasShortReset) SetResetForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (ResetForwardShort)System.Delegate.CreateDelegate(typeof(ResetForwardShort), target, ResetM));
+            else SetResetForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (ResetForward)System.Delegate.CreateDelegate(typeof(ResetForward), target, ResetM));
+        }
+    }
+
+    public override void ResetForwards()
+    {
+        AIFCheckSteps = null;
+        AIFSCheckSteps = null;
+        ATFCheckSteps = null;
+        ATFSCheckSteps = null;
+        ATFPCheckSteps = null;
+        ARFCheckSteps = null;
+        ARFSCheckSteps = null;
+        ARFPCheckSteps = null;
+        AIFFollowAndAttackTarget = null;
+        AIFSFollowAndAttackTarget = null;
+        ATFFollowAndAttackTarget = null;
+        ATFSFollowAndAttackTarget = null;
+        ATFPFollowAndAttackTarget = null;
+        ARFFollowAndAttackTarget = null;
+        ARFSFollowAndAttackTarget = null;
+        ARFPFollowAndAttackTarget = null;
+    }
+
+    TickForward AIFCheckSteps;
+    TickForwardShort AIFSCheckSteps;
+    TickForward ATFCheckSteps;
+    TickForwardShort ATFSCheckSteps;
+    TickForwardProperty ATFPCheckSteps;
+    ResetForward ARFCheckSteps;
+    ResetForwardShort ARFSCheckSteps;
+    ResetForwardProperty ARFPCheckSteps;
+    TickForward AIFFollowAndAttackTarget;
+    TickForwardShort AIFSFollowAndAttackTarget;
+    TickForward ATFFollowAndAttackTarget;
+    TickForwardShort ATFSFollowAndAttackTarget;
+    TickForwardProperty ATFPFollowAndAttackTarget;
+    ResetForward ARFFollowAndAttackTarget;
+    ResetForwardShort ARFSFollowAndAttackTarget;
+    ResetForwardProperty ARFPFollowAndAttackTarget;
+
+    // PARALLEL: every unfinished child is ticked; it fails as soon as one fails and succeeds once all have succeeded.
+    BehaveResult Tick0(IAgent agent, Tree sender, object data)
+    {
+        rst0 = true;
+
+        bool isFailed = false;
+
+        if (!comp0_0)
+        {
+            BehaveResult result0_0 = Tick1(agent, sender, data);
+            if (result0_0 == BehaveResult.Success) { comp0_0 = true; }
+            else if (result0_0 == BehaveResult.Failure) { isFailed = true; }
+        }
+
+        if (!comp0_1)
+        {
+            BehaveResult result0_1 = Tick2(agent, sender, data);
+            if (result0_1 == BehaveResult.Success) { comp0_1 = true; }
+            else if (result0_1 == BehaveResult.Failure) { isFailed = true; }
+        }
+
+        if (isFailed)
+        {
+            Reset0(agent, sender, data);
+            return BehaveResult.Failure;
+        }
+
+        if (comp0_0 && comp0_1)
+        {
+            Reset0(agent, sender, data);
+            return BehaveResult.Success;
+        }
+
+        return BehaveResult.Running;
+    }
+
+    void Reset0(IAgent agent, Tree sender, object data)
+    {
+        if (!rst0) return;
+
+        comp0_0 = false;
+        comp0_1 = false;
+        Reset1(agent, sender, data);
+        Reset2(agent, sender, data);
+
+        rst0 = false;
+    }
+
+    bool comp0_0;
+    bool comp0_1;
+
+    // ACTION - CheckSteps
+    BehaveResult Tick1(IAgent agent, Tree sender, object data)
+    {
+        rst1 = true;
+
+        BehaveResult result = sender.TickAgent(agent, (int)BLBehaveMonsterBrain.ActionType.CheckSteps, init1, sender, string.Empty, 0f, data);
+        sender.LastTickedAction = (int)BLBehaveMonsterBrain.ActionType.CheckSteps;
+
+        init1 = result == BehaveResult.Running ? false : true;
+
+        if (result == BehaveResult.Success)
+        {
+            Reset1(agent, sender, data);
+            return BehaveResult.Success;
+        }
+
+        if (result == BehaveResult.Failure)
+        {
+            Reset1(agent, sender, data);
+            return BehaveResult.Failure;
+        }
+
+        return BehaveResult.Running;
+    }
+
+    void Reset1(IAgent agent, Tree sender, object data)
+    {
+        if (!rst1) return;
+
+        init1 = true;
+        sender.ResetAgent(agent, (int)BLBehaveMonsterBrain.ActionType.CheckSteps, sender, string.Empty, 0f, data);
+
+        rst1 = false;
+    }
+
+    // PASS-THROUGH
+    BehaveResult Tick2(IAgent agent, Tree sender, object data)
+    {
+        rst2 = true;
+
+        switch (Tick3(agent, sender, data))
+        {
+            case BehaveResult.Success:
+                Reset2(agent, sender, data);
+                return BehaveResult.Success;
+            case BehaveResult.Failure:
+                Reset2(agent, sender, data);
+                return BehaveResult.Failure;
+        }
+        return BehaveResult.Running;
+    }
+
+    void Reset2(IAgent agent, Tree sender, object data)
+    {
+        if (!rst2) return;
+
+        Reset3(agent, sender, data);
+
+        rst2 = false;
+    }
+
+    // ACTION - FollowAndAttackTarget
+    BehaveResult Tick3(IAgent agent, Tree sender, object data)
+    {
+        rst3 = true;
+
+        BehaveResult result = sender.TickAgent(agent, (int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, init3, sender, string.Empty, 0f, data);
+        sender.LastTickedAction = (int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget;
+
+        init3 = result == BehaveResult.Running ? false : true;
+
+        if (result == BehaveResult.Success)
+        {
+            Reset3(agent, sender, data);
+            return BehaveResult.Success;
+        }
+
+        if (result == BehaveResult.Failure)
+        {
+            Reset3(agent, sender, data);
+            return BehaveResult.Failure;
+        }
+
+        return BehaveResult.Running;
+    }
+
+    void Reset3(IAgent agent, Tree sender, object data)
+    {
+        if (!rst3) return;
+
+        init3 = true;
+        sender.ResetAgent(agent, (int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, sender, string.Empty, 0f, data);
+
+        rst3 = false;
+    }
+
+    bool rst0;
+    bool rst1;
+    bool rst2;
+    bool rst3;
+}
