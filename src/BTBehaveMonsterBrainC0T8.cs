@@ -587,7 +587,7 @@ public class BTBehaveMonsterBrainC0T8 : Tree
     ResetForwardShort ARFSCheckHPAndLookAround;
     ResetForwardProperty ARFPCheckHPAndLookAround;
 
-    // SEQUENCE
+    // PARALLEL
     BehaveResult Tick0(IAgent agent, Tree sender, object data)
     {
         // rst0 marks that this subtree has been ticked since its last reset. Reset0 does nothing
@@ -596,7 +596,7 @@ public class BTBehaveMonsterBrainC0T8 : Tree
 
         bool isFailed = false;
 
-        // Call the Sequence's components.
+        // Call the Parallel's components.
         if (!comp0_0)
         {
             BehaveResult result0_0 = Tick1(agent, sender, data);
