@@ -419,9 +419,9 @@ public class BTBehaveMonsterBrainC0T5 : Tree
                     break;
                 }
         }
-        BehaveResult result_1 = agent.Tick(sender, init);
+        BehaveResult defaultResult = agent.Tick(sender, init);
         this.activeID = -1;
-        return result_1;
+        return defaultResult;
     }
 
     /// <summary>
@@ -532,16 +532,7 @@ public class BTBehaveMonsterBrainC0T5 : Tree
                 }
                 break;
             default:
-                Resources.LogError(string.Concat(new object[]
-				{
-					"Unable to register init forward for ID ",
-					id,
-					" - IsAction: ",
-					BLBehaveMonsterBrain.IsAction(id),
-					", IsDecorator: ",
-					BLBehaveMonsterBrain.IsDecorator(id),
-					"."
-				}));
+                Resources.LogError("Unable to register init forward for ID " + id + " - IsAction: " + BLBehaveMonsterBrain.IsAction(id) + ", IsDecorator: " + BLBehaveMonsterBrain.IsDecorator(id) + ".");
                 break;
         }
     }
@@ -591,16 +582,7 @@ public class BTBehaveMonsterBrainC0T5 : Tree
                 }
                 break;
             default:
-                Resources.LogError(string.Concat(new object[]
-				{
-					"Unable to register tick forward for ID ",
-					id,
-					" - IsAction: ",
-					BLBehaveMonsterBrain.IsAction(id),
-					", IsDecorator: ",
-					BLBehaveMonsterBrain.IsDecorator(id),
-					"."
-				}));
+                Resources.LogError("Unable to register tick forward for ID " + id + " - IsAction: " + BLBehaveMonsterBrain.IsAction(id) + ", IsDecorator: " + BLBehaveMonsterBrain.IsDecorator(id) + ".");
                 break;
         }
     }
@@ -646,16 +628,7 @@ public class BTBehaveMonsterBrainC0T5 : Tree
                 }
                 break;
             default:
-                Resources.LogError(string.Concat(new object[]
-				{
-					"Unable to register reset forward for ID ",
-					id,
-					" - IsAction: ",
-					BLBehaveMonsterBrain.IsAction(id),
-					", IsDecorator: ",
-					BLBehaveMonsterBrain.IsDecorator(id),
-					"."
-				}));
+                Resources.LogError("Unable to register reset forward for ID " + id + " - IsAction: " + BLBehaveMonsterBrain.IsAction(id) + ", IsDecorator: " + BLBehaveMonsterBrain.IsDecorator(id) + ".");
                 break;
         }
     }
@@ -689,16 +662,7 @@ public class BTBehaveMonsterBrainC0T5 : Tree
                 }
                 break;
             default:
-                Resources.LogError(string.Concat(new object[]
-				{
-					"Unable to register init forward for ID ",
-					id,
-					" - IsAction: ",
-					BLBehaveMonsterBrain.IsAction(id),
-					", IsDecorator: ",
-					BLBehaveMonsterBrain.IsDecorator(id),
-					"."
-				}));
+                Resources.LogError("Unable to register init forward for ID " + id + " - IsAction: " + BLBehaveMonsterBrain.IsAction(id) + ", IsDecorator: " + BLBehaveMonsterBrain.IsDecorator(id) + ".");
                 break;
         }
     }
@@ -744,16 +708,7 @@ public class BTBehaveMonsterBrainC0T5 : Tree
                 }
                 break;
             default:
-                Resources.LogError(string.Concat(new object[]
-				{
-					"Unable to register tick forward for ID ",
-					id,
-					" - IsAction: ",
-					BLBehaveMonsterBrain.IsAction(id),
-					", IsDecorator: ",
-					BLBehaveMonsterBrain.IsDecorator(id),
-					"."
-				}));
+                Resources.LogError("Unable to register tick forward for ID " + id + " - IsAction: " + BLBehaveMonsterBrain.IsAction(id) + ", IsDecorator: " + BLBehaveMonsterBrain.IsDecorator(id) + ".");
                 break;
         }
     }
@@ -799,16 +754,7 @@ public class BTBehaveMonsterBrainC0T5 : Tree
                 }
                 break;
             default:
-                Resources.LogError(string.Concat(new object[]
-				{
-					"Unable to register reset forward for ID ",
-					id,
-					" - IsAction: ",
-					BLBehaveMonsterBrain.IsAction(id),
-					", IsDecorator: ",
-					BLBehaveMonsterBrain.IsDecorator(id),
-					"."
-				}));
+                Resources.LogError("Unable to register reset forward for ID " + id + " - IsAction: " + BLBehaveMonsterBrain.IsAction(id) + ", IsDecorator: " + BLBehaveMonsterBrain.IsDecorator(id) + ".");
                 break;
         }
     }
@@ -854,16 +800,7 @@ public class BTBehaveMonsterBrainC0T5 : Tree
                 }
                 break;
             default:
-                Resources.LogError(string.Concat(new object[]
-				{
-					"Unable to register tick forward for ID ",
-					id,
-					" - IsAction: ",
-					BLBehaveMonsterBrain.IsAction(id),
-					", IsDecorator: ",
-					BLBehaveMonsterBrain.IsDecorator(id),
-					"."
-				}));
+                Resources.LogError("Unable to register tick forward for ID " + id + " - IsAction: " + BLBehaveMonsterBrain.IsAction(id) + ", IsDecorator: " + BLBehaveMonsterBrain.IsDecorator(id) + ".");
                 break;
         }
     }
@@ -909,16 +846,7 @@ public class BTBehaveMonsterBrainC0T5 : Tree
                 }
                 break;
             default:
-                Resources.LogError(string.Concat(new object[]
-				{
-					"Unable to register reset forward for ID ",
-					id,
-					" - IsAction: ",
-					BLBehaveMonsterBrain.IsAction(id),
-					", IsDecorator: ",
-					BLBehaveMonsterBrain.IsDecorator(id),
-					"."
-				}));
+                Resources.LogError("Unable to register reset forward for ID " + id + " - IsAction: " + BLBehaveMonsterBrain.IsAction(id) + ", IsDecorator: " + BLBehaveMonsterBrain.IsDecorator(id) + ".");
                 break;
         }
     }
@@ -935,16 +863,16 @@ public class BTBehaveMonsterBrainC0T5 : Tree
         if (target != null)
         {
             Type type = target.GetType();
-            System.Reflection.MethodInfo methodInfo;
-            System.Reflection.MethodInfo methodInfo2;
-            System.Reflection.MethodInfo methodInfo3;
+            System.Reflection.MethodInfo init;
+            System.Reflection.MethodInfo tick;
+            System.Reflection.MethodInfo reset;
             System.Reflection.PropertyInfo property;
-            bool flag = false;
-            bool flag2 = false;
-            bool flag3 = false;
-            bool flag4 = false;
-            bool flag5 = false;
-            methodInfo = type.GetMethod("InitFollowAndAttackTargetAction", System.Reflection.BindingFlags.Default | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
+            bool isInitShort = false;
+            bool isTickShort = false;
+            bool isResetShort = false;
+            bool isTickProperty = false;
+            bool isResetProperty = false;
+            init = type.GetMethod("InitFollowAndAttackTargetAction", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
 			{
 				typeof(Tree),
 				typeof(string),
@@ -954,11 +882,11 @@ public class BTBehaveMonsterBrainC0T5 : Tree
 			}, null);
             // GetMethod matches on parameters only, so the return type is checked here. A
             // mismatched method would make Delegate.CreateDelegate throw.
-            if (methodInfo != null && methodInfo.ReturnType != typeof(BehaveResult))
+            if (init != null && init.ReturnType != typeof(BehaveResult))
             {
-                methodInfo = null;
+                init = null;
             }
-            methodInfo2 = type.GetMethod("TickFollowAndAttackTargetAction", System.Reflection.BindingFlags.Default | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
+            tick = type.GetMethod("TickFollowAndAttackTargetAction", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
 			{
 				typeof(Tree),
 				typeof(string),
@@ -966,11 +894,11 @@ public class BTBehaveMonsterBrainC0T5 : Tree
 				typeof(IAgent),
 				typeof(object)
 			}, null);
-            if (methodInfo2 != null && methodInfo2.ReturnType != typeof(BehaveResult))
+            if (tick != null && tick.ReturnType != typeof(BehaveResult))
             {
-                methodInfo2 = null;
+                tick = null;
             }
-            methodInfo3 = type.GetMethod("ResetFollowAndAttackTargetAction", System.Reflection.BindingFlags.Default | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
+            reset = type.GetMethod("ResetFollowAndAttackTargetAction", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
 			{
 				typeof(Tree),
 				typeof(string),
@@ -978,116 +906,116 @@ public class BTBehaveMonsterBrainC0T5 : Tree
 				typeof(IAgent),
 				typeof(object)
 			}, null);
-            if (methodInfo3 != null && methodInfo3.ReturnType != typeof(void))
+            if (reset != null && reset.ReturnType != typeof(void))
             {
-                methodInfo3 = null;
+                reset = null;
             }
-            // flag records that the Tree-only overload was the one found, so the matching short
-            // delegate type is created below.
-            if (methodInfo == null)
+            // The isShort flags record that the Tree-only overload was the one found, so the
+            // matching short delegate type is created below.
+            if (init == null)
             {
-                methodInfo = type.GetMethod("InitFollowAndAttackTargetAction", System.Reflection.BindingFlags.Default | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
+                init = type.GetMethod("InitFollowAndAttackTargetAction", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
 				{
 					typeof(Tree)
 				}, null);
-                if (methodInfo != null && methodInfo.ReturnType != typeof(BehaveResult))
+                if (init != null && init.ReturnType != typeof(BehaveResult))
                 {
-                    methodInfo = null;
+                    init = null;
                 }
-                flag = (methodInfo != null);
+                isInitShort = (init != null);
             }
-            if (methodInfo2 == null)
+            if (tick == null)
             {
-                methodInfo2 = type.GetMethod("TickFollowAndAttackTargetAction", System.Reflection.BindingFlags.Default | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
+                tick = type.GetMethod("TickFollowAndAttackTargetAction", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
 				{
 					typeof(Tree)
 				}, null);
-                if (methodInfo2 != null && methodInfo2.ReturnType != typeof(BehaveResult))
+                if (tick != null && tick.ReturnType != typeof(BehaveResult))
                 {
-                    methodInfo2 = null;
+                    tick = null;
                 }
-                flag2 = (methodInfo2 != null);
+                isTickShort = (tick != null);
             }
-            if (methodInfo3 == null)
+            if (reset == null)
             {
-                methodInfo3 = type.GetMethod("ResetFollowAndAttackTargetAction", System.Reflection.BindingFlags.Default | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
+                reset = type.GetMethod("ResetFollowAndAttackTargetAction", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
 				{
 					typeof(Tree)
 				}, null);
-                if (methodInfo3 != null && methodInfo3.ReturnType != typeof(void))
+                if (reset != null && reset.ReturnType != typeof(void))
                 {
-                    methodInfo3 = null;
+                    reset = null;
                 }
-                flag3 = (methodInfo3 != null);
+                isResetShort = (reset != null);
             }
             // Only a property of type BehaveResult with no index parameters matches. GetGetMethod
             // and GetSetMethod return only public accessors, so a missing setter leaves reset
             // unbound.
-            property = type.GetProperty("FollowAndAttackTargetAction", System.Reflection.BindingFlags.Default | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, typeof(BehaveResult), new Type[0], null);
+            property = type.GetProperty("FollowAndAttackTargetAction", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, typeof(BehaveResult), new Type[0], null);
             if (property != null)
             {
-                if (methodInfo2 == null)
+                if (tick == null)
                 {
-                    methodInfo2 = property.GetGetMethod();
-                    flag4 = true;
+                    tick = property.GetGetMethod();
+                    isTickProperty = true;
                 }
-                if (methodInfo3 == null)
+                if (reset == null)
                 {
-                    methodInfo3 = property.GetSetMethod();
-                    flag5 = true;
+                    reset = property.GetSetMethod();
+                    isResetProperty = true;
                 }
             }
             // Nothing is bound for a handler that was not found. A slot bound earlier is not
             // cleared here, which is why ResetForwards exists.
-            if (methodInfo != null)
+            if (init != null)
             {
-                if (flag)
+                if (isInitShort)
                 {
-                    this.SetInitForward(4, (TickForwardShort)Delegate.CreateDelegate(typeof(TickForwardShort), target, methodInfo));
+                    this.SetInitForward(4, (TickForwardShort)Delegate.CreateDelegate(typeof(TickForwardShort), target, init));
                 }
                 else
                 {
-                    this.SetInitForward(4, (TickForward)Delegate.CreateDelegate(typeof(TickForward), target, methodInfo));
+                    this.SetInitForward(4, (TickForward)Delegate.CreateDelegate(typeof(TickForward), target, init));
                 }
             }
-            if (methodInfo2 != null)
+            if (tick != null)
             {
-                if (flag4)
+                if (isTickProperty)
                 {
-                    this.SetTickForward(4, (TickForwardProperty)Delegate.CreateDelegate(typeof(TickForwardProperty), target, methodInfo2));
+                    this.SetTickForward(4, (TickForwardProperty)Delegate.CreateDelegate(typeof(TickForwardProperty), target, tick));
                 }
-                else if (flag2)
+                else if (isTickShort)
                 {
-                    this.SetTickForward(4, (TickForwardShort)Delegate.CreateDelegate(typeof(TickForwardShort), target, methodInfo2));
+                    this.SetTickForward(4, (TickForwardShort)Delegate.CreateDelegate(typeof(TickForwardShort), target, tick));
                 }
                 else
                 {
-                    this.SetTickForward(4, (TickForward)Delegate.CreateDelegate(typeof(TickForward), target, methodInfo2));
+                    this.SetTickForward(4, (TickForward)Delegate.CreateDelegate(typeof(TickForward), target, tick));
                 }
             }
-            if (methodInfo3 != null)
+            if (reset != null)
             {
-                if (flag5)
+                if (isResetProperty)
                 {
-                    this.SetResetForward(4, (ResetForwardProperty)Delegate.CreateDelegate(typeof(ResetForwardProperty), target, methodInfo3));
+                    this.SetResetForward(4, (ResetForwardProperty)Delegate.CreateDelegate(typeof(ResetForwardProperty), target, reset));
                 }
-                else if (flag3)
+                else if (isResetShort)
                 {
-                    this.SetResetForward(4, (ResetForwardShort)Delegate.CreateDelegate(typeof(ResetForwardShort), target, methodInfo3));
+                    this.SetResetForward(4, (ResetForwardShort)Delegate.CreateDelegate(typeof(ResetForwardShort), target, reset));
                 }
                 else
                 {
-                    this.SetResetForward(4, (ResetForward)Delegate.CreateDelegate(typeof(ResetForward), target, methodInfo3));
+                    this.SetResetForward(4, (ResetForward)Delegate.CreateDelegate(typeof(ResetForward), target, reset));
                 }
             }
             // The flags are reused for the next id and must start false. Otherwise a Tree-only or
             // property match from id 4 would pick the wrong delegate type for id 9.
-            flag = false;
-            flag2 = false;
-            flag3 = false;
-            flag4 = false;
-            flag5 = false;
-            methodInfo = type.GetMethod("InitCheckHPAndAttackAction", System.Reflection.BindingFlags.Default | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
+            isInitShort = false;
+            isTickShort = false;
+            isResetShort = false;
+            isTickProperty = false;
+            isResetProperty = false;
+            init = type.GetMethod("InitCheckHPAndAttackAction", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
 			{
 				typeof(Tree),
 				typeof(string),
@@ -1095,11 +1023,11 @@ public class BTBehaveMonsterBrainC0T5 : Tree
 				typeof(IAgent),
 				typeof(object)
 			}, null);
-            if (methodInfo != null && methodInfo.ReturnType != typeof(BehaveResult))
+            if (init != null && init.ReturnType != typeof(BehaveResult))
             {
-                methodInfo = null;
+                init = null;
             }
-            methodInfo2 = type.GetMethod("TickCheckHPAndAttackAction", System.Reflection.BindingFlags.Default | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
+            tick = type.GetMethod("TickCheckHPAndAttackAction", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
 			{
 				typeof(Tree),
 				typeof(string),
@@ -1107,11 +1035,11 @@ public class BTBehaveMonsterBrainC0T5 : Tree
 				typeof(IAgent),
 				typeof(object)
 			}, null);
-            if (methodInfo2 != null && methodInfo2.ReturnType != typeof(BehaveResult))
+            if (tick != null && tick.ReturnType != typeof(BehaveResult))
             {
-                methodInfo2 = null;
+                tick = null;
             }
-            methodInfo3 = type.GetMethod("ResetCheckHPAndAttackAction", System.Reflection.BindingFlags.Default | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
+            reset = type.GetMethod("ResetCheckHPAndAttackAction", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
 			{
 				typeof(Tree),
 				typeof(string),
@@ -1119,108 +1047,108 @@ public class BTBehaveMonsterBrainC0T5 : Tree
 				typeof(IAgent),
 				typeof(object)
 			}, null);
-            if (methodInfo3 != null && methodInfo3.ReturnType != typeof(void))
+            if (reset != null && reset.ReturnType != typeof(void))
             {
-                methodInfo3 = null;
+                reset = null;
             }
-            if (methodInfo == null)
+            if (init == null)
             {
-                methodInfo = type.GetMethod("InitCheckHPAndAttackAction", System.Reflection.BindingFlags.Default | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
+                init = type.GetMethod("InitCheckHPAndAttackAction", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
 				{
 					typeof(Tree)
 				}, null);
-                if (methodInfo != null && methodInfo.ReturnType != typeof(BehaveResult))
+                if (init != null && init.ReturnType != typeof(BehaveResult))
                 {
-                    methodInfo = null;
+                    init = null;
                 }
-                flag = (methodInfo != null);
+                isInitShort = (init != null);
             }
-            if (methodInfo2 == null)
+            if (tick == null)
             {
-                methodInfo2 = type.GetMethod("TickCheckHPAndAttackAction", System.Reflection.BindingFlags.Default | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
+                tick = type.GetMethod("TickCheckHPAndAttackAction", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
 				{
 					typeof(Tree)
 				}, null);
-                if (methodInfo2 != null && methodInfo2.ReturnType != typeof(BehaveResult))
+                if (tick != null && tick.ReturnType != typeof(BehaveResult))
                 {
-                    methodInfo2 = null;
+                    tick = null;
                 }
-                flag2 = (methodInfo2 != null);
+                isTickShort = (tick != null);
             }
-            if (methodInfo3 == null)
+            if (reset == null)
             {
-                methodInfo3 = type.GetMethod("ResetCheckHPAndAttackAction", System.Reflection.BindingFlags.Default | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
+                reset = type.GetMethod("ResetCheckHPAndAttackAction", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
 				{
 					typeof(Tree)
 				}, null);
-                if (methodInfo3 != null && methodInfo3.ReturnType != typeof(void))
+                if (reset != null && reset.ReturnType != typeof(void))
                 {
-                    methodInfo3 = null;
+                    reset = null;
                 }
-                flag3 = (methodInfo3 != null);
+                isResetShort = (reset != null);
             }
-            property = type.GetProperty("CheckHPAndAttackAction", System.Reflection.BindingFlags.Default | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, typeof(BehaveResult), new Type[0], null);
+            property = type.GetProperty("CheckHPAndAttackAction", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, typeof(BehaveResult), new Type[0], null);
             if (property != null)
             {
-                if (methodInfo2 == null)
+                if (tick == null)
                 {
-                    methodInfo2 = property.GetGetMethod();
-                    flag4 = true;
+                    tick = property.GetGetMethod();
+                    isTickProperty = true;
                 }
-                if (methodInfo3 == null)
+                if (reset == null)
                 {
-                    methodInfo3 = property.GetSetMethod();
-                    flag5 = true;
+                    reset = property.GetSetMethod();
+                    isResetProperty = true;
                 }
             }
-            if (methodInfo != null)
+            if (init != null)
             {
-                if (flag)
+                if (isInitShort)
                 {
-                    this.SetInitForward(9, (TickForwardShort)Delegate.CreateDelegate(typeof(TickForwardShort), target, methodInfo));
+                    this.SetInitForward(9, (TickForwardShort)Delegate.CreateDelegate(typeof(TickForwardShort), target, init));
                 }
                 else
                 {
-                    this.SetInitForward(9, (TickForward)Delegate.CreateDelegate(typeof(TickForward), target, methodInfo));
+                    this.SetInitForward(9, (TickForward)Delegate.CreateDelegate(typeof(TickForward), target, init));
                 }
             }
-            if (methodInfo2 != null)
+            if (tick != null)
             {
-                if (flag4)
+                if (isTickProperty)
                 {
-                    this.SetTickForward(9, (TickForwardProperty)Delegate.CreateDelegate(typeof(TickForwardProperty), target, methodInfo2));
+                    this.SetTickForward(9, (TickForwardProperty)Delegate.CreateDelegate(typeof(TickForwardProperty), target, tick));
                 }
-                else if (flag2)
+                else if (isTickShort)
                 {
-                    this.SetTickForward(9, (TickForwardShort)Delegate.CreateDelegate(typeof(TickForwardShort), target, methodInfo2));
+                    this.SetTickForward(9, (TickForwardShort)Delegate.CreateDelegate(typeof(TickForwardShort), target, tick));
                 }
                 else
                 {
-                    this.SetTickForward(9, (TickForward)Delegate.CreateDelegate(typeof(TickForward), target, methodInfo2));
+                    this.SetTickForward(9, (TickForward)Delegate.CreateDelegate(typeof(TickForward), target, tick));
                 }
             }
-            if (methodInfo3 != null)
+            if (reset != null)
             {
-                if (flag5)
+                if (isResetProperty)
                 {
-                    this.SetResetForward(9, (ResetForwardProperty)Delegate.CreateDelegate(typeof(ResetForwardProperty), target, methodInfo3));
+                    this.SetResetForward(9, (ResetForwardProperty)Delegate.CreateDelegate(typeof(ResetForwardProperty), target, reset));
                 }
-                else if (flag3)
+                else if (isResetShort)
                 {
-                    this.SetResetForward(9, (ResetForwardShort)Delegate.CreateDelegate(typeof(ResetForwardShort), target, methodInfo3));
+                    this.SetResetForward(9, (ResetForwardShort)Delegate.CreateDelegate(typeof(ResetForwardShort), target, reset));
                 }
                 else
                 {
-                    this.SetResetForward(9, (ResetForward)Delegate.CreateDelegate(typeof(ResetForward), target, methodInfo3));
+                    this.SetResetForward(9, (ResetForward)Delegate.CreateDelegate(typeof(ResetForward), target, reset));
                 }
             }
             // Cleared again before id 14 for the same reason.
-            flag = false;
-            flag2 = false;
-            flag3 = false;
-            flag4 = false;
-            flag5 = false;
-            methodInfo = type.GetMethod("InitSelectATargetDecorator", System.Reflection.BindingFlags.Default | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
+            isInitShort = false;
+            isTickShort = false;
+            isResetShort = false;
+            isTickProperty = false;
+            isResetProperty = false;
+            init = type.GetMethod("InitSelectATargetDecorator", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
 			{
 				typeof(Tree),
 				typeof(string),
@@ -1228,11 +1156,11 @@ public class BTBehaveMonsterBrainC0T5 : Tree
 				typeof(IAgent),
 				typeof(object)
 			}, null);
-            if (methodInfo != null && methodInfo.ReturnType != typeof(BehaveResult))
+            if (init != null && init.ReturnType != typeof(BehaveResult))
             {
-                methodInfo = null;
+                init = null;
             }
-            methodInfo2 = type.GetMethod("TickSelectATargetDecorator", System.Reflection.BindingFlags.Default | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
+            tick = type.GetMethod("TickSelectATargetDecorator", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
 			{
 				typeof(Tree),
 				typeof(string),
@@ -1240,11 +1168,11 @@ public class BTBehaveMonsterBrainC0T5 : Tree
 				typeof(IAgent),
 				typeof(object)
 			}, null);
-            if (methodInfo2 != null && methodInfo2.ReturnType != typeof(BehaveResult))
+            if (tick != null && tick.ReturnType != typeof(BehaveResult))
             {
-                methodInfo2 = null;
+                tick = null;
             }
-            methodInfo3 = type.GetMethod("ResetSelectATargetDecorator", System.Reflection.BindingFlags.Default | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
+            reset = type.GetMethod("ResetSelectATargetDecorator", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
 			{
 				typeof(Tree),
 				typeof(string),
@@ -1252,100 +1180,100 @@ public class BTBehaveMonsterBrainC0T5 : Tree
 				typeof(IAgent),
 				typeof(object)
 			}, null);
-            if (methodInfo3 != null && methodInfo3.ReturnType != typeof(void))
+            if (reset != null && reset.ReturnType != typeof(void))
             {
-                methodInfo3 = null;
+                reset = null;
             }
-            if (methodInfo == null)
+            if (init == null)
             {
-                methodInfo = type.GetMethod("InitSelectATargetDecorator", System.Reflection.BindingFlags.Default | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
+                init = type.GetMethod("InitSelectATargetDecorator", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
 				{
 					typeof(Tree)
 				}, null);
-                if (methodInfo != null && methodInfo.ReturnType != typeof(BehaveResult))
+                if (init != null && init.ReturnType != typeof(BehaveResult))
                 {
-                    methodInfo = null;
+                    init = null;
                 }
-                flag = (methodInfo != null);
+                isInitShort = (init != null);
             }
-            if (methodInfo2 == null)
+            if (tick == null)
             {
-                methodInfo2 = type.GetMethod("TickSelectATargetDecorator", System.Reflection.BindingFlags.Default | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
+                tick = type.GetMethod("TickSelectATargetDecorator", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
 				{
 					typeof(Tree)
 				}, null);
-                if (methodInfo2 != null && methodInfo2.ReturnType != typeof(BehaveResult))
+                if (tick != null && tick.ReturnType != typeof(BehaveResult))
                 {
-                    methodInfo2 = null;
+                    tick = null;
                 }
-                flag2 = (methodInfo2 != null);
+                isTickShort = (tick != null);
             }
-            if (methodInfo3 == null)
+            if (reset == null)
             {
-                methodInfo3 = type.GetMethod("ResetSelectATargetDecorator", System.Reflection.BindingFlags.Default | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
+                reset = type.GetMethod("ResetSelectATargetDecorator", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new Type[]
 				{
 					typeof(Tree)
 				}, null);
-                if (methodInfo3 != null && methodInfo3.ReturnType != typeof(void))
+                if (reset != null && reset.ReturnType != typeof(void))
                 {
-                    methodInfo3 = null;
+                    reset = null;
                 }
-                flag3 = (methodInfo3 != null);
+                isResetShort = (reset != null);
             }
-            property = type.GetProperty("SelectATargetDecorator", System.Reflection.BindingFlags.Default | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, typeof(BehaveResult), new Type[0], null);
+            property = type.GetProperty("SelectATargetDecorator", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, typeof(BehaveResult), new Type[0], null);
             if (property != null)
             {
-                if (methodInfo2 == null)
+                if (tick == null)
                 {
-                    methodInfo2 = property.GetGetMethod();
-                    flag4 = true;
+                    tick = property.GetGetMethod();
+                    isTickProperty = true;
                 }
-                if (methodInfo3 == null)
+                if (reset == null)
                 {
-                    methodInfo3 = property.GetSetMethod();
-                    flag5 = true;
+                    reset = property.GetSetMethod();
+                    isResetProperty = true;
                 }
             }
-            if (methodInfo != null)
+            if (init != null)
             {
-                if (flag)
+                if (isInitShort)
                 {
-                    this.SetInitForward(14, (TickForwardShort)Delegate.CreateDelegate(typeof(TickForwardShort), target, methodInfo));
+                    this.SetInitForward(14, (TickForwardShort)Delegate.CreateDelegate(typeof(TickForwardShort), target, init));
                 }
                 else
                 {
-                    this.SetInitForward(14, (TickForward)Delegate.CreateDelegate(typeof(TickForward), target, methodInfo));
+                    this.SetInitForward(14, (TickForward)Delegate.CreateDelegate(typeof(TickForward), target, init));
                 }
             }
-            if (methodInfo2 != null)
+            if (tick != null)
             {
-                if (flag4)
+                if (isTickProperty)
                 {
-                    this.SetTickForward(14, (TickForwardProperty)Delegate.CreateDelegate(typeof(TickForwardProperty), target, methodInfo2));
+                    this.SetTickForward(14, (TickForwardProperty)Delegate.CreateDelegate(typeof(TickForwardProperty), target, tick));
                 }
-                else if (flag2)
+                else if (isTickShort)
                 {
-                    this.SetTickForward(14, (TickForwardShort)Delegate.CreateDelegate(typeof(TickForwardShort), target, methodInfo2));
+                    this.SetTickForward(14, (TickForwardShort)Delegate.CreateDelegate(typeof(TickForwardShort), target, tick));
                 }
                 else
                 {
-                    this.SetTickForward(14, (TickForward)Delegate.CreateDelegate(typeof(TickForward), target, methodInfo2));
+                    this.SetTickForward(14, (TickForward)Delegate.CreateDelegate(typeof(TickForward), target, tick));
                 }
             }
-            if (methodInfo3 != null)
+            if (reset != null)
             {
-                if (flag5)
+                if (isResetProperty)
                 {
-                    this.SetResetForward(14, (ResetForwardProperty)Delegate.CreateDelegate(typeof(ResetForwardProperty), target, methodInfo3));
+                    this.SetResetForward(14, (ResetForwardProperty)Delegate.CreateDelegate(typeof(ResetForwardProperty), target, reset));
                     // This return only ends the last block. Nothing follows it in the method.
                     return;
                 }
-                if (flag3)
+                if (isResetShort)
                 {
-                    this.SetResetForward(14, (ResetForwardShort)Delegate.CreateDelegate(typeof(ResetForwardShort), target, methodInfo3));
+                    this.SetResetForward(14, (ResetForwardShort)Delegate.CreateDelegate(typeof(ResetForwardShort), target, reset));
                     return;
                 }
-                this.SetResetForward(14, (ResetForward)Delegate.CreateDelegate(typeof(ResetForward), target, methodInfo3));
+                this.SetResetForward(14, (ResetForward)Delegate.CreateDelegate(typeof(ResetForward), target, reset));
             }
         }
     }
@@ -1389,17 +1317,17 @@ public class BTBehaveMonsterBrainC0T5 : Tree
     private BehaveResult Tick0(IAgent agent, Tree sender, object data)
     {
         this.rst0 = true;
-        BehaveResult behaveResult = sender.TickAgent(agent, 4, this.init0, sender, string.Empty, 0f, data);
+        BehaveResult result = sender.TickAgent(agent, 4, this.init0, sender, string.Empty, 0f, data);
         sender.LastTickedAction = 4;
         // A finished action (Success or Failure) starts fresh next time. Only a Running result
         // keeps init0 false.
-        this.init0 = (behaveResult != BehaveResult.Running);
-        if (behaveResult == BehaveResult.Success)
+        this.init0 = (result != BehaveResult.Running);
+        if (result == BehaveResult.Success)
         {
             this.Reset0(agent, sender, data);
             return BehaveResult.Success;
         }
-        if (behaveResult == BehaveResult.Failure)
+        if (result == BehaveResult.Failure)
         {
             this.Reset0(agent, sender, data);
             return BehaveResult.Failure;
@@ -1428,15 +1356,15 @@ public class BTBehaveMonsterBrainC0T5 : Tree
     private BehaveResult Tick1(IAgent agent, Tree sender, object data)
     {
         this.rst1 = true;
-        BehaveResult behaveResult = sender.TickAgent(agent, 9, this.init1, sender, string.Empty, 0f, data);
+        BehaveResult result = sender.TickAgent(agent, 9, this.init1, sender, string.Empty, 0f, data);
         sender.LastTickedAction = 9;
-        this.init1 = (behaveResult != BehaveResult.Running);
-        if (behaveResult == BehaveResult.Success)
+        this.init1 = (result != BehaveResult.Running);
+        if (result == BehaveResult.Success)
         {
             this.Reset1(agent, sender, data);
             return BehaveResult.Success;
         }
-        if (behaveResult == BehaveResult.Failure)
+        if (result == BehaveResult.Failure)
         {
             this.Reset1(agent, sender, data);
             return BehaveResult.Failure;
@@ -1463,36 +1391,36 @@ public class BTBehaveMonsterBrainC0T5 : Tree
     private BehaveResult Tick2(IAgent agent, Tree sender, object data)
     {
         this.rst2 = true;
-        bool flag = false;
+        bool isFailed = false;
         if (!this.comp2_0)
         {
-            BehaveResult behaveResult = this.Tick1(agent, sender, data);
-            if (behaveResult == BehaveResult.Success)
+            BehaveResult result = this.Tick1(agent, sender, data);
+            if (result == BehaveResult.Success)
             {
                 this.comp2_0 = true;
             }
-            else if (behaveResult == BehaveResult.Failure)
+            else if (result == BehaveResult.Failure)
             {
-                flag = true;
+                isFailed = true;
             }
         }
         // Tick3 is still ticked on the same call after Tick1 fails, so both branches always get
         // one tick per pass before the failure is reported.
         if (!this.comp2_1)
         {
-            BehaveResult behaveResult2 = this.Tick3(agent, sender, data);
-            if (behaveResult2 == BehaveResult.Success)
+            BehaveResult result = this.Tick3(agent, sender, data);
+            if (result == BehaveResult.Success)
             {
                 this.comp2_1 = true;
             }
-            else if (behaveResult2 == BehaveResult.Failure)
+            else if (result == BehaveResult.Failure)
             {
-                flag = true;
+                isFailed = true;
             }
         }
         // Failure is checked before completion, so a pass where one branch succeeds and the other
         // fails still ends in Failure.
-        if (flag)
+        if (isFailed)
         {
             this.Reset2(agent, sender, data);
             return BehaveResult.Failure;
@@ -1532,20 +1460,19 @@ public class BTBehaveMonsterBrainC0T5 : Tree
     private BehaveResult Tick3(IAgent agent, Tree sender, object data)
     {
         this.rst3 = true;
-        BehaveResult behaveResult = sender.TickAgent(agent, 14, this.init3, sender, string.Empty, 0f, data);
+        BehaveResult result = sender.TickAgent(agent, 14, this.init3, sender, string.Empty, 0f, data);
         sender.LastTickedDecorator = 14;
-        BehaveResult behaveResult2 = behaveResult;
-        switch (behaveResult2)
+        switch (result)
         {
             case BehaveResult.Success:
                 {
-                    BehaveResult behaveResult3 = this.Tick0(agent, sender, data);
-                    if (behaveResult3 == BehaveResult.Success)
+                    BehaveResult childResult = this.Tick0(agent, sender, data);
+                    if (childResult == BehaveResult.Success)
                     {
                         this.Reset3(agent, sender, data);
                         return BehaveResult.Success;
                     }
-                    if (behaveResult3 == BehaveResult.Failure)
+                    if (childResult == BehaveResult.Failure)
                     {
                         this.Reset3(agent, sender, data);
                         return BehaveResult.Failure;
@@ -1564,12 +1491,12 @@ public class BTBehaveMonsterBrainC0T5 : Tree
         // Reached when the decorator returns Running (or any result other than Success or
         // Failure). The child is still ticked, but its outcome is not passed up: a finished child
         // is reset here and the branch keeps reporting Running.
-        BehaveResult behaveResult4 = this.Tick0(agent, sender, data);
-        if (behaveResult4 == BehaveResult.Success)
+        BehaveResult runningResult = this.Tick0(agent, sender, data);
+        if (runningResult == BehaveResult.Success)
         {
             this.Reset0(agent, sender, data);
         }
-        else if (behaveResult4 == BehaveResult.Failure)
+        else if (runningResult == BehaveResult.Failure)
         {
             this.Reset0(agent, sender, data);
         }
