@@ -127,8 +127,7 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
                 activeContext = (BLBehaveMonsterBrain.ContextType)sender.ActiveContext;
         lastTickTime = Behave.Runtime.Resources.Time;
 		var result = Tick3(agent, sender, data);
-        // Casting to Tree makes this a reference comparison.
-        if (result!=Behave.Runtime.BehaveResult.Running && sender==(Behave.Runtime.Tree)this)
+        if (result!=Behave.Runtime.BehaveResult.Running && sender==this)
         {
             Reset(agent, sender, data);
         }
@@ -739,10 +738,10 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
             MethodInfo tick;
             MethodInfo reset;
             PropertyInfo pi;
-            // indexer0 to indexer2 mark a single-parameter match, indexer3 and indexer4 a property
-            // match; they pick the delegate type passed to the SetXForward overloads and must be
+            // The isShort flags mark a single-parameter match, the isProperty flags a property
+            // match; they pick the delegate type passed to the Set*Forward overloads and must be
             // cleared before the next action.
-            bool indexer0 = false, indexer1 = false, indexer2 = false, indexer3 = false, indexer4 = false;
+            bool isInitShort = false, isTickShort = false, isResetShort = false, isTickProperty = false, isResetProperty = false;
             init = t.GetMethod("InitFollowAndAttackTargetAction", BindingFlags.Public|BindingFlags.InvokeMethod|BindingFlags.Instance, null, new Type[]{typeof(Behave.Runtime.Tree), typeof(string), typeof(float), typeof(Behave.Runtime.IAgent), typeof(object)}, null);
             if (init==null || init.ReturnType!=typeof(Behave.Runtime.BehaveResult))
             {
@@ -765,7 +764,7 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
                 {
                     init = null;
                 }
-                indexer0 = init!=null;
+                isInitShort = init!=null;
             }
             if (tick==null)
             {
@@ -774,7 +773,7 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
                 {
                     tick = null;
                 }
-                indexer1 = tick!=null;
+                isTickShort = tick!=null;
             }
             if (reset==null)
             {
@@ -783,7 +782,7 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
                 {
                     reset = null;
                 }
-                indexer2 = reset!=null;
+                isResetShort = reset!=null;
             }
             // The property is used only for roles that no method filled, so a method always wins
             // over the property.
@@ -793,19 +792,19 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
                 if (tick==null)
                 {
                     tick = pi.GetGetMethod();
-                    indexer3 = true;
+                    isTickProperty = true;
                 }
                 // GetSetMethod returns null for a read-only property, leaving reset unbound even
-                // though indexer4 is set.
+                // though isResetProperty is set.
                 if (reset==null)
                 {
                     reset = pi.GetSetMethod();
-                    indexer4 = true;
+                    isResetProperty = true;
                 }
             }
             if (init!=null)
             {
-                if (indexer0)
+                if (isInitShort)
                 {
                     SetInitForward(4, (TickForwardShort)Delegate.CreateDelegate(typeof(TickForwardShort), target, init));
                 }
@@ -816,11 +815,11 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
             }
             if (tick!=null)
             {
-                if (indexer3)
+                if (isTickProperty)
                 {
                     SetTickForward(4, (TickForwardProperty)Delegate.CreateDelegate(typeof(TickForwardProperty), target, tick));
                 }
-                else if (indexer1)
+                else if (isTickShort)
                 {
                     SetTickForward(4, (TickForwardShort)Delegate.CreateDelegate(typeof(TickForwardShort), target, tick));
                 }
@@ -831,11 +830,11 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
             }
             if (reset!=null)
             {
-                if (indexer4)
+                if (isResetProperty)
                 {
                     SetResetForward(4, (ResetForwardProperty)Delegate.CreateDelegate(typeof(ResetForwardProperty), target, reset));
                 }
-                else if (indexer2)
+                else if (isResetShort)
                 {
                     SetResetForward(4, (ResetForwardShort)Delegate.CreateDelegate(typeof(ResetForwardShort), target, reset));
                 }
@@ -845,7 +844,7 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
                 }
             }
             // Clear the flags so choices made for the previous action do not carry over.
-            indexer0 = false;indexer1 = false;indexer2 = false;indexer3 = false;indexer4 = false;
+            isInitShort = false;isTickShort = false;isResetShort = false;isTickProperty = false;isResetProperty = false;
             init = t.GetMethod("InitMoveToDestinationAction", BindingFlags.Public|BindingFlags.InvokeMethod|BindingFlags.Instance, null, new Type[]{typeof(Behave.Runtime.Tree), typeof(string), typeof(float), typeof(Behave.Runtime.IAgent), typeof(object)}, null);
             if (init==null || init.ReturnType!=typeof(Behave.Runtime.BehaveResult))
             {
@@ -868,7 +867,7 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
                 {
                     init = null;
                 }
-                indexer0 = init!=null;
+                isInitShort = init!=null;
             }
             if (tick==null)
             {
@@ -877,7 +876,7 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
                 {
                     tick = null;
                 }
-                indexer1 = tick!=null;
+                isTickShort = tick!=null;
             }
             if (reset==null)
             {
@@ -886,7 +885,7 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
                 {
                     reset = null;
                 }
-                indexer2 = reset!=null;
+                isResetShort = reset!=null;
             }
             pi = t.GetProperty("MoveToDestinationAction", BindingFlags.Public|BindingFlags.InvokeMethod|BindingFlags.Instance, null, typeof(BehaveResult), new Type[]{}, null);
             if (pi!=null)
@@ -894,17 +893,17 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
                 if (tick==null)
                 {
                     tick = pi.GetGetMethod();
-                    indexer3 = true;
+                    isTickProperty = true;
                 }
                 if (reset==null)
                 {
                     reset = pi.GetSetMethod();
-                    indexer4 = true;
+                    isResetProperty = true;
                 }
             }
             if (init!=null)
             {
-                if (indexer0)
+                if (isInitShort)
                 {
                     SetInitForward(5, (TickForwardShort)Delegate.CreateDelegate(typeof(TickForwardShort), target, init));
                 }
@@ -915,11 +914,11 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
             }
             if (tick!=null)
             {
-                if (indexer3)
+                if (isTickProperty)
                 {
                     SetTickForward(5, (TickForwardProperty)Delegate.CreateDelegate(typeof(TickForwardProperty), target, tick));
                 }
-                else if (indexer1)
+                else if (isTickShort)
                 {
                     SetTickForward(5, (TickForwardShort)Delegate.CreateDelegate(typeof(TickForwardShort), target, tick));
                 }
@@ -930,11 +929,11 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
             }
             if (reset!=null)
             {
-                if (indexer4)
+                if (isResetProperty)
                 {
                     SetResetForward(5, (ResetForwardProperty)Delegate.CreateDelegate(typeof(ResetForwardProperty), target, reset));
                 }
-                else if (indexer2)
+                else if (isResetShort)
                 {
                     SetResetForward(5, (ResetForwardShort)Delegate.CreateDelegate(typeof(ResetForwardShort), target, reset));
                 }
@@ -943,7 +942,7 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
                     SetResetForward(5, (ResetForward)Delegate.CreateDelegate(typeof(ResetForward), target, reset));
                 }
             }
-            indexer0 = false;indexer1 = false;indexer2 = false;indexer3 = false;indexer4 = false;
+            isInitShort = false;isTickShort = false;isResetShort = false;isTickProperty = false;isResetProperty = false;
             init = t.GetMethod("InitCheckHPAndLookAroundAction", BindingFlags.Public|BindingFlags.InvokeMethod|BindingFlags.Instance, null, new Type[]{typeof(Behave.Runtime.Tree), typeof(string), typeof(float), typeof(Behave.Runtime.IAgent), typeof(object)}, null);
             if (init==null || init.ReturnType!=typeof(Behave.Runtime.BehaveResult))
             {
@@ -966,7 +965,7 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
                 {
                     init = null;
                 }
-                indexer0 = init!=null;
+                isInitShort = init!=null;
             }
             if (tick==null)
             {
@@ -975,7 +974,7 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
                 {
                     tick = null;
                 }
-                indexer1 = tick!=null;
+                isTickShort = tick!=null;
             }
             if (reset==null)
             {
@@ -984,7 +983,7 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
                 {
                     reset = null;
                 }
-                indexer2 = reset!=null;
+                isResetShort = reset!=null;
             }
             pi = t.GetProperty("CheckHPAndLookAroundAction", BindingFlags.Public|BindingFlags.InvokeMethod|BindingFlags.Instance, null, typeof(BehaveResult), new Type[]{}, null);
             if (pi!=null)
@@ -992,17 +991,17 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
                 if (tick==null)
                 {
                     tick = pi.GetGetMethod();
-                    indexer3 = true;
+                    isTickProperty = true;
                 }
                 if (reset==null)
                 {
                     reset = pi.GetSetMethod();
-                    indexer4 = true;
+                    isResetProperty = true;
                 }
             }
             if (init!=null)
             {
-                if (indexer0)
+                if (isInitShort)
                 {
                     SetInitForward(11, (TickForwardShort)Delegate.CreateDelegate(typeof(TickForwardShort), target, init));
                 }
@@ -1013,11 +1012,11 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
             }
             if (tick!=null)
             {
-                if (indexer3)
+                if (isTickProperty)
                 {
                     SetTickForward(11, (TickForwardProperty)Delegate.CreateDelegate(typeof(TickForwardProperty), target, tick));
                 }
-                else if (indexer1)
+                else if (isTickShort)
                 {
                     SetTickForward(11, (TickForwardShort)Delegate.CreateDelegate(typeof(TickForwardShort), target, tick));
                 }
@@ -1028,11 +1027,11 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
             }
             if (reset!=null)
             {
-                if (indexer4)
+                if (isResetProperty)
                 {
                     SetResetForward(11, (ResetForwardProperty)Delegate.CreateDelegate(typeof(ResetForwardProperty), target, reset));
                 }
-                else if (indexer2)
+                else if (isResetShort)
                 {
                     SetResetForward(11, (ResetForwardShort)Delegate.CreateDelegate(typeof(ResetForwardShort), target, reset));
                 }
@@ -1086,14 +1085,14 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
         // Each rstN flag records that the node has run since its last reset, so ResetN does real
         // work only once and a second call before another tick returns at once.
         rst0 = true;
-        Behave.Runtime.BehaveResult Ticktmp_0;
+        Behave.Runtime.BehaveResult result;
         switch (idx0)
         {
             case 0:
-                Ticktmp_0 = Tick2(agent, sender, data);
+                result = Tick2(agent, sender, data);
                 break;
             case 1:
-                Ticktmp_0 = Tick4(agent, sender, data);
+                result = Tick4(agent, sender, data);
                 break;
             // Any idx0 outside 0 and 1 is treated as an already finished sequence: it resets and
             // reports Success.
@@ -1103,7 +1102,7 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
                 return Behave.Runtime.BehaveResult.Success;
             }
         }
-        switch (Ticktmp_0)
+        switch (result)
         {
             case Behave.Runtime.BehaveResult.Success:
             {
@@ -1146,19 +1145,19 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
         rst1 = true;
         // Actions are dispatched through sender rather than this, so when this tree is ticked from
         // a parent tree the parent's forwards and agent receive the call.
-        var Tick1tmp_ = sender.TickAgent(agent, 11, init1, sender, string.Empty, 0f, data);
+        var result = sender.TickAgent(agent, 11, init1, sender, string.Empty, 0f, data);
         // Set after the call so LastTickedAction reflects the action just ticked, which also
         // updates sender's lastTicked.
-        sender.LastTickedAction=(11);
+        sender.LastTickedAction=11;
         // initN stays false while the action keeps returning Running, so the init handler fires
         // only on the first tick of each run and again after any Success, Failure or reset.
-        init1 = Tick1tmp_ != Behave.Runtime.BehaveResult.Running;
-        if (Tick1tmp_ == Behave.Runtime.BehaveResult.Failure)
+        init1 = result != Behave.Runtime.BehaveResult.Running;
+        if (result == Behave.Runtime.BehaveResult.Failure)
         {
             Reset1(agent, sender, data);
             return Behave.Runtime.BehaveResult.Failure;
         }
-        if (Tick1tmp_ == Behave.Runtime.BehaveResult.Success)
+        if (result == Behave.Runtime.BehaveResult.Success)
         {
             Reset1(agent, sender, data);
             return Behave.Runtime.BehaveResult.Success;
@@ -1180,15 +1179,15 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
     private Behave.Runtime.BehaveResult Tick2(Behave.Runtime.IAgent agent, Behave.Runtime.Tree sender, object data)
     {
         rst2 = true;
-        var Tick2tmp_ = sender.TickAgent(agent, 4, init2, sender, string.Empty, 0f, data);
-        sender.LastTickedAction=(4);
-        init2 = Tick2tmp_ != Behave.Runtime.BehaveResult.Running;
-        if (Tick2tmp_ == Behave.Runtime.BehaveResult.Failure)
+        var result = sender.TickAgent(agent, 4, init2, sender, string.Empty, 0f, data);
+        sender.LastTickedAction=4;
+        init2 = result != Behave.Runtime.BehaveResult.Running;
+        if (result == Behave.Runtime.BehaveResult.Failure)
         {
             Reset2(agent, sender, data);
             return Behave.Runtime.BehaveResult.Failure;
         }
-        if (Tick2tmp_ == Behave.Runtime.BehaveResult.Success)
+        if (result == Behave.Runtime.BehaveResult.Success)
         {
             Reset2(agent, sender, data);
             return Behave.Runtime.BehaveResult.Success;
@@ -1220,24 +1219,24 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
         // Tick1 failing on one call leaves only Tick0 running on later calls.
         if (comp3_0 == false)
         {
-            var Tick3_ret = Tick1(agent, sender, data);
-            if (Tick3_ret == Behave.Runtime.BehaveResult.Failure)
+            var result = Tick1(agent, sender, data);
+            if (result == Behave.Runtime.BehaveResult.Failure)
             {
                 comp3_0 = true;
             }
-            else if (Tick3_ret == Behave.Runtime.BehaveResult.Success)
+            else if (result == Behave.Runtime.BehaveResult.Success)
             {
                 stop = true;
             }
         }
         if (comp3_1 == false)
         {
-            var Tick3_ret = Tick0(agent, sender, data);
-            if (Tick3_ret == Behave.Runtime.BehaveResult.Failure)
+            var result = Tick0(agent, sender, data);
+            if (result == Behave.Runtime.BehaveResult.Failure)
             {
                 comp3_1 = true;
             }
-            else if (Tick3_ret == Behave.Runtime.BehaveResult.Success)
+            else if (result == Behave.Runtime.BehaveResult.Success)
             {
                 stop = true;
             }
@@ -1273,15 +1272,15 @@ public class BTBehaveMonsterBrainC0T7 : Behave.Runtime.Tree
     private Behave.Runtime.BehaveResult Tick4(Behave.Runtime.IAgent agent, Behave.Runtime.Tree sender, object data)
     {
         rst4 = true;
-        var Tick4tmp_ = sender.TickAgent(agent, 5, init4, sender, string.Empty, 0f, data);
-        sender.LastTickedAction=(5);
-        init4 = Tick4tmp_ != Behave.Runtime.BehaveResult.Running;
-        if (Tick4tmp_ == Behave.Runtime.BehaveResult.Failure)
+        var result = sender.TickAgent(agent, 5, init4, sender, string.Empty, 0f, data);
+        sender.LastTickedAction=5;
+        init4 = result != Behave.Runtime.BehaveResult.Running;
+        if (result == Behave.Runtime.BehaveResult.Failure)
         {
             Reset4(agent, sender, data);
             return Behave.Runtime.BehaveResult.Failure;
         }
-        if (Tick4tmp_ == Behave.Runtime.BehaveResult.Success)
+        if (result == Behave.Runtime.BehaveResult.Success)
         {
             Reset4(agent, sender, data);
             return Behave.Runtime.BehaveResult.Success;
