@@ -857,8 +857,8 @@ public class BTBehaveMonsterBrainC0T3 : Behave.Runtime.Tree
             bool useShortInit1 = false;
             bool useShortTick1 = false;
             bool useShortReset1 = false;
-            bool useProperty1 = false;
-            bool useProperty2 = false;
+            bool useTickProperty = false;
+            bool useResetProperty = false;
             methodInitMoveToTargetAction = type.GetMethod("InitMoveToTargetAction", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new System.Type[] { typeof(Behave.Runtime.Tree), typeof(string), typeof(float), typeof(Behave.Runtime.IAgent), typeof(object)}, null);
             if(methodInitMoveToTargetAction == null || methodInitMoveToTargetAction.ReturnType != typeof(Behave.Runtime.BehaveResult))
             {
@@ -914,17 +914,17 @@ public class BTBehaveMonsterBrainC0T3 : Behave.Runtime.Tree
                 if(methodTickMoveToTargetAction == null)
                 {
                     methodTickMoveToTargetAction = propertyMoveToTargetAction.GetGetMethod();
-                    // useProperty1 and useProperty2 choose the delegate type below. Checking them
-                    // before the short flags matters, because a getter would not bind as a
+                    // useTickProperty and useResetProperty choose the delegate type below. Checking
+                    // them before the short flags matters, because a getter would not bind as a
                     // TickForwardShort.
-                    useProperty1 = true;
+                    useTickProperty = true;
                 }
                 if(methodResetMoveToTargetAction == null)
                 {
                     // On a property without a public setter this yields null, and no reset is
                     // bound.
                     methodResetMoveToTargetAction = propertyMoveToTargetAction.GetSetMethod();
-                    useProperty2 = true;
+                    useResetProperty = true;
                 }
             }
 
@@ -944,7 +944,7 @@ public class BTBehaveMonsterBrainC0T3 : Behave.Runtime.Tree
             }
             if(methodTickMoveToTargetAction != null)
             {
-                if(useProperty1)
+                if(useTickProperty)
                 {
                     SetTickForward((int)BLBehaveMonsterBrain.ActionType.MoveToTarget, (Behave.Runtime.TickForwardProperty)System.Delegate.CreateDelegate(typeof(Behave.Runtime.TickForwardProperty), target, methodTickMoveToTargetAction));
                 }
@@ -959,7 +959,7 @@ public class BTBehaveMonsterBrainC0T3 : Behave.Runtime.Tree
             }
             if(methodResetMoveToTargetAction != null)
             {
-                if(useProperty2)
+                if(useResetProperty)
                 {
                     SetResetForward((int)BLBehaveMonsterBrain.ActionType.MoveToTarget, (Behave.Runtime.ResetForwardProperty)System.Delegate.CreateDelegate(typeof(Behave.Runtime.ResetForwardProperty), target, methodResetMoveToTargetAction));
                 }
@@ -984,8 +984,8 @@ public class BTBehaveMonsterBrainC0T3 : Behave.Runtime.Tree
             bool useShortInit2 = false;
             bool useShortTick2 = false;
             bool useShortReset2 = false;
-            bool useProperty1 = false;
-            bool useProperty2 = false;
+            bool useTickProperty = false;
+            bool useResetProperty = false;
             methodInitCheckUseHealthSkillAction = type.GetMethod("InitCheckUseHealthSkillAction", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new System.Type[] { typeof(Behave.Runtime.Tree), typeof(string), typeof(float), typeof(Behave.Runtime.IAgent), typeof(object)}, null);
             if(methodInitCheckUseHealthSkillAction == null || methodInitCheckUseHealthSkillAction.ReturnType != typeof(Behave.Runtime.BehaveResult))
             {
@@ -1036,12 +1036,12 @@ public class BTBehaveMonsterBrainC0T3 : Behave.Runtime.Tree
                 if(methodTickCheckUseHealthSkillAction == null)
                 {
                     methodTickCheckUseHealthSkillAction = propertyCheckUseHealthSkillAction.GetGetMethod();
-                    useProperty1 = true;
+                    useTickProperty = true;
                 }
                 if(methodResetCheckUseHealthSkillAction == null)
                 {
                     methodResetCheckUseHealthSkillAction = propertyCheckUseHealthSkillAction.GetSetMethod();
-                    useProperty2 = true;
+                    useResetProperty = true;
                 }
             }
 
@@ -1058,7 +1058,7 @@ public class BTBehaveMonsterBrainC0T3 : Behave.Runtime.Tree
             }
             if(methodTickCheckUseHealthSkillAction != null)
             {
-                if(useProperty1)
+                if(useTickProperty)
                 {
                     SetTickForward((int)BLBehaveMonsterBrain.ActionType.CheckUseHealthSkill, (Behave.Runtime.TickForwardProperty)System.Delegate.CreateDelegate(typeof(Behave.Runtime.TickForwardProperty), target, methodTickCheckUseHealthSkillAction));
                 }
@@ -1073,7 +1073,7 @@ public class BTBehaveMonsterBrainC0T3 : Behave.Runtime.Tree
             }
             if(methodResetCheckUseHealthSkillAction != null)
             {
-                if(useProperty2)
+                if(useResetProperty)
                 {
                     SetResetForward((int)BLBehaveMonsterBrain.ActionType.CheckUseHealthSkill, (Behave.Runtime.ResetForwardProperty)System.Delegate.CreateDelegate(typeof(Behave.Runtime.ResetForwardProperty), target, methodResetCheckUseHealthSkillAction));
                 }
@@ -1098,8 +1098,8 @@ public class BTBehaveMonsterBrainC0T3 : Behave.Runtime.Tree
             bool useShortInit3 = false;
             bool useShortTick3 = false;
             bool useShortReset3 = false;
-            bool useProperty1 = false;
-            bool useProperty2 = false;
+            bool useTickProperty = false;
+            bool useResetProperty = false;
             methodInitGetAPathTargetDecorator = type.GetMethod("InitGetAPathTargetDecorator", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, new System.Type[] { typeof(Behave.Runtime.Tree), typeof(string), typeof(float), typeof(Behave.Runtime.IAgent), typeof(object)}, null);
             if(methodInitGetAPathTargetDecorator == null || methodInitGetAPathTargetDecorator.ReturnType != typeof(Behave.Runtime.BehaveResult))
             {
@@ -1150,12 +1150,12 @@ public class BTBehaveMonsterBrainC0T3 : Behave.Runtime.Tree
                 if(methodTickGetAPathTargetDecorator == null)
                 {
                     methodTickGetAPathTargetDecorator = propertyGetAPathTargetDecorator.GetGetMethod();
-                    useProperty1 = true;
+                    useTickProperty = true;
                 }
                 if(methodResetGetAPathTargetDecorator == null)
                 {
                     methodResetGetAPathTargetDecorator = propertyGetAPathTargetDecorator.GetSetMethod();
-                    useProperty2 = true;
+                    useResetProperty = true;
                 }
             }
 
@@ -1172,7 +1172,7 @@ public class BTBehaveMonsterBrainC0T3 : Behave.Runtime.Tree
             }
             if(methodTickGetAPathTargetDecorator != null)
             {
-                if(useProperty1)
+                if(useTickProperty)
                 {
                     SetTickForward((int)BLBehaveMonsterBrain.DecoratorType.GetAPathTarget, (Behave.Runtime.TickForwardProperty)System.Delegate.CreateDelegate(typeof(Behave.Runtime.TickForwardProperty), target, methodTickGetAPathTargetDecorator));
                 }
@@ -1187,7 +1187,7 @@ public class BTBehaveMonsterBrainC0T3 : Behave.Runtime.Tree
             }
             if(methodResetGetAPathTargetDecorator != null)
             {
-                if(useProperty2)
+                if(useResetProperty)
                 {
                     SetResetForward((int)BLBehaveMonsterBrain.DecoratorType.GetAPathTarget, (Behave.Runtime.ResetForwardProperty)System.Delegate.CreateDelegate(typeof(Behave.Runtime.ResetForwardProperty), target, methodResetGetAPathTargetDecorator));
                 }
@@ -1353,25 +1353,25 @@ public class BTBehaveMonsterBrainC0T3 : Behave.Runtime.Tree
     private Behave.Runtime.BehaveResult Tick1(Behave.Runtime.IAgent agent, Behave.Runtime.Tree sender, object data)
     {
         rst1 = true;
-        Behave.Runtime.BehaveResult resultBehaveMonsterBrain1;
+        Behave.Runtime.BehaveResult result;
         // This id must match one of the cases in TickAgent and ResetAgent, otherwise the call
         // falls through to agent.Tick and agent.Reset. init1 is true only on the first tick after
         // a reset or after the action finished, which is what makes TickAgent run the init
         // callback.
-        resultBehaveMonsterBrain1 = sender.TickAgent(agent, 7, init1, sender, "", 0f, data);
+        result = sender.TickAgent(agent, 7, init1, sender, "", 0f, data);
         // Setting this through the property also sets lastTicked, which is shared with
         // LastTickedDecorator. The last write wins.
         sender.LastTickedAction = 7;
 
         // init1 is cleared only while the action keeps returning Running. Any finished result arms
         // init again for the next start.
-        init1 = (resultBehaveMonsterBrain1 == Behave.Runtime.BehaveResult.Running) ? false : true;
-        if(resultBehaveMonsterBrain1 == Behave.Runtime.BehaveResult.Success)
+        init1 = result != Behave.Runtime.BehaveResult.Running;
+        if(result == Behave.Runtime.BehaveResult.Success)
         {
             Reset1(agent, sender, data);
             return Behave.Runtime.BehaveResult.Success;
         }
-        else if(resultBehaveMonsterBrain1 == Behave.Runtime.BehaveResult.Failure)
+        else if(result == Behave.Runtime.BehaveResult.Failure)
         {
             Reset1(agent, sender, data);
             return Behave.Runtime.BehaveResult.Failure;
@@ -1400,13 +1400,13 @@ public class BTBehaveMonsterBrainC0T3 : Behave.Runtime.Tree
     private Behave.Runtime.BehaveResult Tick2(Behave.Runtime.IAgent agent, Behave.Runtime.Tree sender, object data)
     {
         rst2 = true;
-        Behave.Runtime.BehaveResult resultBehaveMonsterBrain2;
+        Behave.Runtime.BehaveResult result;
         // The decorator id has to match the GetAPathTarget case in TickAgent, or the decorator
         // goes through agent.Tick instead.
-        resultBehaveMonsterBrain2 = sender.TickAgent(agent, 13, init2, sender, "", 0f, data);
+        result = sender.TickAgent(agent, 13, init2, sender, "", 0f, data);
         sender.LastTickedDecorator = 13;
 
-        switch(resultBehaveMonsterBrain2)
+        switch(result)
         {
             case Behave.Runtime.BehaveResult.Success:
                 // When the decorator succeeds, its child is ticked in the same tick, and the
@@ -1469,19 +1469,19 @@ public class BTBehaveMonsterBrainC0T3 : Behave.Runtime.Tree
     private Behave.Runtime.BehaveResult Tick3(Behave.Runtime.IAgent agent, Behave.Runtime.Tree sender, object data)
     {
         rst3 = true;
-        Behave.Runtime.BehaveResult resultBehaveMonsterBrain3;
+        Behave.Runtime.BehaveResult result;
         // The id must match a case in TickAgent or the agent's generic Tick is used. init3 follows
         // the same rule as init1.
-        resultBehaveMonsterBrain3 = sender.TickAgent(agent, 2, init3, sender, "", 0f, data);
+        result = sender.TickAgent(agent, 2, init3, sender, "", 0f, data);
         sender.LastTickedAction = 2;
 
-        init3 = (resultBehaveMonsterBrain3 == Behave.Runtime.BehaveResult.Running) ? false : true;
-        if(resultBehaveMonsterBrain3 == Behave.Runtime.BehaveResult.Success)
+        init3 = result != Behave.Runtime.BehaveResult.Running;
+        if(result == Behave.Runtime.BehaveResult.Success)
         {
             Reset3(agent, sender, data);
             return Behave.Runtime.BehaveResult.Success;
         }
-        else if(resultBehaveMonsterBrain3 == Behave.Runtime.BehaveResult.Failure)
+        else if(result == Behave.Runtime.BehaveResult.Failure)
         {
             Reset3(agent, sender, data);
             return Behave.Runtime.BehaveResult.Failure;
