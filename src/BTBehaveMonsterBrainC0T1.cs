@@ -578,7 +578,7 @@ public class BTBehaveMonsterBrainC0T1 : Tree
         BehaveResult result = sender.TickAgent(agent, (int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, init1, sender, string.Empty, 0f, data);
         sender.LastTickedAction = (int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget;
 
-        init1 = result == BehaveResult.Running ? false : true;
+        init1 = result != BehaveResult.Running;
 
         if (result == BehaveResult.Success)
         {

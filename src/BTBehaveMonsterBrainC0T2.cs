@@ -374,7 +374,7 @@ public class BTBehaveMonsterBrainC0T2 : Tree
         BehaveResult result = sender.TickAgent(agent, (int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, init0, sender, string.Empty, 0f, data);
         sender.LastTickedAction = (int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget;
 
-        init0 = result == BehaveResult.Running ? false : true;
+        init0 = result != BehaveResult.Running;
 
         if (result == BehaveResult.Success)
         {

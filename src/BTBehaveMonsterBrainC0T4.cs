@@ -579,7 +579,7 @@ public class BTBehaveMonsterBrainC0T4 : Tree
         BehaveResult result = sender.TickAgent(agent, (int)BLBehaveMonsterBrain.ActionType.LookAround, init1, sender, string.Empty, 0f, data);
         sender.LastTickedAction = (int)BLBehaveMonsterBrain.ActionType.LookAround;
 
-        init1 = result == BehaveResult.Running ? false : true;
+        init1 = result != BehaveResult.Running;
 
         if (result == BehaveResult.Success)
         {
@@ -640,7 +640,7 @@ public class BTBehaveMonsterBrainC0T4 : Tree
         BehaveResult result = sender.TickAgent(agent, (int)BLBehaveMonsterBrain.ActionType.AttackTarget, init3, sender, string.Empty, 0f, data);
         sender.LastTickedAction = (int)BLBehaveMonsterBrain.ActionType.AttackTarget;
 
-        init3 = result == BehaveResult.Running ? false : true;
+        init3 = result != BehaveResult.Running;
 
         if (result == BehaveResult.Success)
         {

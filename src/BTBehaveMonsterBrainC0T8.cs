@@ -617,7 +617,7 @@ public class BTBehaveMonsterBrainC0T8 : Tree
         }
 
         // Failure is checked before success. If one child fails on the same tick the other
-        // succeeds, the sequence still reports Failure.
+        // succeeds, the Parallel still reports Failure.
         if (isFailed)
         {
             Reset0(agent, sender, data);
@@ -662,7 +662,7 @@ public class BTBehaveMonsterBrainC0T8 : Tree
 
         // init stays true until the action first returns Running. The init handler therefore runs
         // on the first tick of each attempt, and again after any Success or Failure.
-        init1 = result == BehaveResult.Running ? false : true;
+        init1 = result != BehaveResult.Running;
 
         if (result == BehaveResult.Success)
         {
@@ -728,7 +728,7 @@ public class BTBehaveMonsterBrainC0T8 : Tree
         BehaveResult result = sender.TickAgent(agent, (int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, init3, sender, string.Empty, 0f, data);
         sender.LastTickedAction = (int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget;
 
-        init3 = result == BehaveResult.Running ? false : true;
+        init3 = result != BehaveResult.Running;
 
         if (result == BehaveResult.Success)
         {

@@ -187,11 +187,11 @@ public class BTBehaveMonsterBrainC0T9 : Behave.Runtime.Tree
         // context. Reset puts it back to Unknown.
         this.activeContext = (BLBehaveMonsterBrain.ContextType)sender.ActiveContext;
         this.lastTickTime = Behave.Runtime.Resources.Time;
-        BehaveResult result_ = this.Tick0(agent,sender,data);
+        BehaveResult result = this.Tick0(agent,sender,data);
         // The tree resets itself only when it is the root being ticked (sender == this) and has
         // finished. When another tree ticks it as a subtree, that caller owns the reset.
-        if(result_!=BehaveResult.Running&&(object)sender==this)this.Reset(agent,sender,data);
-        return result_;
+        if(result!=BehaveResult.Running&&sender==this)this.Reset(agent,sender,data);
+        return result;
     }
 
     public override void Reset(Behave.Runtime.IAgent agent, Behave.Runtime.Tree sender, object data)
@@ -206,7 +206,7 @@ public class BTBehaveMonsterBrainC0T9 : Behave.Runtime.Tree
     {
         this.activeID = id;
         this.m_Init = init;
-        Behave.Runtime.BehaveResult result_;
+        Behave.Runtime.BehaveResult result;
         switch(id)
         {
             // The action is ticked in this order: init handler, then tick handler, then the
@@ -237,21 +237,21 @@ public class BTBehaveMonsterBrainC0T9 : Behave.Runtime.Tree
                 }
                 if(this.ATFLookAround!=null)
                 {
-                    result_=this.ATFLookAround(sender,stringParameter,floatParameter,agent,data);
+                    result=this.ATFLookAround(sender,stringParameter,floatParameter,agent,data);
                     this.activeID=-1;
-                    return result_;
+                    return result;
                 }
                 else if(this.ATFSLookAround!=null)
                 {
-                    result_=this.ATFSLookAround(sender);
+                    result=this.ATFSLookAround(sender);
                     this.activeID=-1;
-                    return result_;
+                    return result;
                 }
                 else if(this.ATFPLookAround!=null)
                 {
-                    result_=this.ATFPLookAround();
+                    result=this.ATFPLookAround();
                     this.activeID=-1;
-                    return result_;
+                    return result;
                 }
             break;
             case 4:
@@ -273,29 +273,29 @@ public class BTBehaveMonsterBrainC0T9 : Behave.Runtime.Tree
                 }
                 if(this.ATFFollowAndAttackTarget!=null)
                 {
-                    result_=this.ATFFollowAndAttackTarget(sender,stringParameter,floatParameter,agent,data);
+                    result=this.ATFFollowAndAttackTarget(sender,stringParameter,floatParameter,agent,data);
                     this.activeID=-1;
-                    return result_;
+                    return result;
                 }
                 else if(this.ATFSFollowAndAttackTarget!=null)
                 {
-                    result_=this.ATFSFollowAndAttackTarget(sender);
+                    result=this.ATFSFollowAndAttackTarget(sender);
                     this.activeID=-1;
-                    return result_;
+                    return result;
                 }
                 else if(this.ATFPFollowAndAttackTarget!=null)
                 {
-                    result_=this.ATFPFollowAndAttackTarget();
+                    result=this.ATFPFollowAndAttackTarget();
                     this.activeID=-1;
-                    return result_;
+                    return result;
                 }
             break;
         }
         // This is the fallback for ids without a bound tick handler and for ids other than 3 and
         // 4. The agent receives the same init flag.
-        result_=agent.Tick(sender,init);
+        result=agent.Tick(sender,init);
         this.activeID = -1;
-        return result_;
+        return result;
     }
 
     public override void ResetAgent(Behave.Runtime.IAgent agent, int id, Behave.Runtime.Tree sender, string stringParameter, float floatParameter, object data)
@@ -769,20 +769,20 @@ public class BTBehaveMonsterBrainC0T9 : Behave.Runtime.Tree
         this.rst1=true;
         // Actions are dispatched through the sender rather than this tree. A parent tree that
         // forwards to this one keeps control of the handler lookup and the activeID bookkeeping.
-        Behave.Runtime.BehaveResult result3 = sender.TickAgent(agent, 3, this.init1, sender, string.Empty, 0F, data);
+        Behave.Runtime.BehaveResult result = sender.TickAgent(agent, 3, this.init1, sender, string.Empty, 0F, data);
         // This is recorded on the sender after the agent tick, so LastTickedAction names the
         // action that most recently ran, even when the handler fails. Its setter also overwrites
         // lastTicked.
         sender.LastTickedAction = 3;
         // The init flag is true only on the first tick after a non-running result or a reset. The
         // action's init handler then runs once per activation, not on every Running tick.
-        this.init1 = result3 != Behave.Runtime.BehaveResult.Running;
-        if(result3==Behave.Runtime.BehaveResult.Success)
+        this.init1 = result != Behave.Runtime.BehaveResult.Running;
+        if(result==Behave.Runtime.BehaveResult.Success)
         {
             this.Reset1(agent,sender,data);
             return Behave.Runtime.BehaveResult.Success;
         }        
-        else if(result3==Behave.Runtime.BehaveResult.Failure)
+        else if(result==Behave.Runtime.BehaveResult.Failure)
         {
             this.Reset1(agent,sender,data);
             return Behave.Runtime.BehaveResult.Failure;
@@ -841,17 +841,17 @@ public class BTBehaveMonsterBrainC0T9 : Behave.Runtime.Tree
     private Behave.Runtime.BehaveResult Tick3(Behave.Runtime.IAgent agent, Behave.Runtime.Tree sender, object data)
     {
         this.rst3=true;
-        Behave.Runtime.BehaveResult result4 = sender.TickAgent(agent, 4, this.init3, sender, string.Empty, 0F, data);
+        Behave.Runtime.BehaveResult result = sender.TickAgent(agent, 4, this.init3, sender, string.Empty, 0F, data);
         sender.LastTickedAction = 4;
         // This has the same activation rule as init1: init stays false only while the
         // follow-and-attack action reports Running.
-        this.init3 = result4 != Behave.Runtime.BehaveResult.Running;
-        if(result4==Behave.Runtime.BehaveResult.Success)
+        this.init3 = result != Behave.Runtime.BehaveResult.Running;
+        if(result==Behave.Runtime.BehaveResult.Success)
         {
             this.Reset3(agent,sender,data);
             return Behave.Runtime.BehaveResult.Success;
         }        
-        else if(result4==Behave.Runtime.BehaveResult.Failure)
+        else if(result==Behave.Runtime.BehaveResult.Failure)
         {
             this.Reset3(agent,sender,data);
             return Behave.Runtime.BehaveResult.Failure;
