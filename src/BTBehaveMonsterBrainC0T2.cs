@@ -259,17 +259,17 @@ public class BTBehaveMonsterBrainC0T2 : Tree
         System.Reflection.MethodInfo ResetM;
         System.Reflection.PropertyInfo P;
 
-        bool isShort;
-        bool hasShort;
-        bool hasShortReset;
-        bool hasProperty;
-        bool hasPropertyReset;
+        bool isInitShort;
+        bool isTickShort;
+        bool isResetShort;
+        bool isTickProperty;
+        bool isResetProperty;
 
-        isShort = false;
-        hasShort = false;
-        hasShortReset = false;
-        hasProperty = false;
-        hasPropertyReset = false;
+        isInitShort = false;
+        isTickShort = false;
+        isResetShort = false;
+        isTickProperty = false;
+        isResetProperty = false;
 
         M = targetType.GetMethod("InitFollowAndAttackTargetAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod, null, new System.Type[] { typeof(Tree), typeof(string), typeof(float), typeof(IAgent), typeof(object) }, null);
         if (M != null) { if (M.ReturnType != typeof(BehaveResult)) M = null; }
@@ -293,7 +293,7 @@ public class BTBehaveMonsterBrainC0T2 : Tree
 
             InitM = M;
 
-            isShort = InitM != null;
+            isInitShort = InitM != null;
         }
 
         if (TickM == null)
@@ -303,7 +303,7 @@ public class BTBehaveMonsterBrainC0T2 : Tree
 
             TickM = M;
 
-            hasShort = TickM != null;
+            isTickShort = TickM != null;
         }
 
         if (ResetM == null)
@@ -313,34 +313,34 @@ public class BTBehaveMonsterBrainC0T2 : Tree
 
             ResetM = M;
 
-            hasShortReset = ResetM != null;
+            isResetShort = ResetM != null;
         }
 
         P = targetType.GetProperty("FollowAndAttackTargetAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod, null, typeof(BehaveResult), new System.Type[0], null);
 
         if (P != null)
         {
-            if (TickM == null) { TickM = P.GetGetMethod(); hasProperty = true; }
-            if (ResetM == null) { ResetM = P.GetSetMethod(); hasPropertyReset = true; }
+            if (TickM == null) { TickM = P.GetGetMethod(); isTickProperty = true; }
+            if (ResetM == null) { ResetM = P.GetSetMethod(); isResetProperty = true; }
         }
 
         if (InitM != null)
         {
-            if (isShort) SetInitForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (TickForwardShort)System.Delegate.CreateDelegate(typeof(TickForwardShort), target, InitM));
+            if (isInitShort) SetInitForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (TickForwardShort)System.Delegate.CreateDelegate(typeof(TickForwardShort), target, InitM));
             else SetInitForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (TickForward)System.Delegate.CreateDelegate(typeof(TickForward), target, InitM));
         }
 
         if (TickM != null)
         {
-            if (hasProperty) SetTickForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (TickForwardProperty)System.Delegate.CreateDelegate(typeof(TickForwardProperty), target, TickM));
-            else if (hasShort) SetTickForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (TickForwardShort)System.Delegate.CreateDelegate(typeof(TickForwardShort), target, TickM));
+            if (isTickProperty) SetTickForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (TickForwardProperty)System.Delegate.CreateDelegate(typeof(TickForwardProperty), target, TickM));
+            else if (isTickShort) SetTickForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (TickForwardShort)System.Delegate.CreateDelegate(typeof(TickForwardShort), target, TickM));
             else SetTickForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (TickForward)System.Delegate.CreateDelegate(typeof(TickForward), target, TickM));
         }
 
         if (ResetM != null)
         {
-            if (hasPropertyReset) SetResetForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (ResetForwardProperty)System.Delegate.CreateDelegate(typeof(ResetForwardProperty), target, ResetM));
-            else if (hasShortReset) SetResetForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (ResetForwardShort)System.Delegate.CreateDelegate(typeof(ResetForwardShort), target, ResetM));
+            if (isResetProperty) SetResetForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (ResetForwardProperty)System.Delegate.CreateDelegate(typeof(ResetForwardProperty), target, ResetM));
+            else if (isResetShort) SetResetForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (ResetForwardShort)System.Delegate.CreateDelegate(typeof(ResetForwardShort), target, ResetM));
             else SetResetForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (ResetForward)System.Delegate.CreateDelegate(typeof(ResetForward), target, ResetM));
         }
     }

@@ -318,17 +318,17 @@ public class BTBehaveMonsterBrainC0T4 : Tree
         System.Reflection.MethodInfo ResetM;
         System.Reflection.PropertyInfo P;
 
-        bool isShort;
-        bool hasShort;
-        bool hasShortReset;
-        bool hasProperty;
-        bool hasPropertyReset;
+        bool isInitShort;
+        bool isTickShort;
+        bool isResetShort;
+        bool isTickProperty;
+        bool isResetProperty;
 
-        isShort = false;
-        hasShort = false;
-        hasShortReset = false;
-        hasProperty = false;
-        hasPropertyReset = false;
+        isInitShort = false;
+        isTickShort = false;
+        isResetShort = false;
+        isTickProperty = false;
+        isResetProperty = false;
 
         M = targetType.GetMethod("InitLookAroundAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod, null, new System.Type[] { typeof(Tree), typeof(string), typeof(float), typeof(IAgent), typeof(object) }, null);
         if (M != null) { if (M.ReturnType != typeof(BehaveResult)) M = null; }
@@ -352,7 +352,7 @@ public class BTBehaveMonsterBrainC0T4 : Tree
 
             InitM = M;
 
-            isShort = InitM != null;
+            isInitShort = InitM != null;
         }
 
         if (TickM == null)
@@ -362,7 +362,7 @@ public class BTBehaveMonsterBrainC0T4 : Tree
 
             TickM = M;
 
-            hasShort = TickM != null;
+            isTickShort = TickM != null;
         }
 
         if (ResetM == null)
@@ -372,42 +372,42 @@ public class BTBehaveMonsterBrainC0T4 : Tree
 
             ResetM = M;
 
-            hasShortReset = ResetM != null;
+            isResetShort = ResetM != null;
         }
 
         P = targetType.GetProperty("LookAroundAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod, null, typeof(BehaveResult), new System.Type[0], null);
 
         if (P != null)
         {
-            if (TickM == null) { TickM = P.GetGetMethod(); hasProperty = true; }
-            if (ResetM == null) { ResetM = P.GetSetMethod(); hasPropertyReset = true; }
+            if (TickM == null) { TickM = P.GetGetMethod(); isTickProperty = true; }
+            if (ResetM == null) { ResetM = P.GetSetMethod(); isResetProperty = true; }
         }
 
         if (InitM != null)
         {
-            if (isShort) SetInitForward((int)BLBehaveMonsterBrain.ActionType.LookAround, (TickForwardShort)System.Delegate.CreateDelegate(typeof(TickForwardShort), target, InitM));
+            if (isInitShort) SetInitForward((int)BLBehaveMonsterBrain.ActionType.LookAround, (TickForwardShort)System.Delegate.CreateDelegate(typeof(TickForwardShort), target, InitM));
             else SetInitForward((int)BLBehaveMonsterBrain.ActionType.LookAround, (TickForward)System.Delegate.CreateDelegate(typeof(TickForward), target, InitM));
         }
 
         if (TickM != null)
         {
-            if (hasProperty) SetTickForward((int)BLBehaveMonsterBrain.ActionType.LookAround, (TickForwardProperty)System.Delegate.CreateDelegate(typeof(TickForwardProperty), target, TickM));
-            else if (hasShort) SetTickForward((int)BLBehaveMonsterBrain.ActionType.LookAround, (TickForwardShort)System.Delegate.CreateDelegate(typeof(TickForwardShort), target, TickM));
+            if (isTickProperty) SetTickForward((int)BLBehaveMonsterBrain.ActionType.LookAround, (TickForwardProperty)System.Delegate.CreateDelegate(typeof(TickForwardProperty), target, TickM));
+            else if (isTickShort) SetTickForward((int)BLBehaveMonsterBrain.ActionType.LookAround, (TickForwardShort)System.Delegate.CreateDelegate(typeof(TickForwardShort), target, TickM));
             else SetTickForward((int)BLBehaveMonsterBrain.ActionType.LookAround, (TickForward)System.Delegate.CreateDelegate(typeof(TickForward), target, TickM));
         }
 
         if (ResetM != null)
         {
-            if (hasPropertyReset) SetResetForward((int)BLBehaveMonsterBrain.ActionType.LookAround, (ResetForwardProperty)System.Delegate.CreateDelegate(typeof(ResetForwardProperty), target, ResetM));
-            else if (hasShortReset) SetResetForward((int)BLBehaveMonsterBrain.ActionType.LookAround, (ResetForwardShort)System.Delegate.CreateDelegate(typeof(ResetForwardShort), target, ResetM));
+            if (isResetProperty) SetResetForward((int)BLBehaveMonsterBrain.ActionType.LookAround, (ResetForwardProperty)System.Delegate.CreateDelegate(typeof(ResetForwardProperty), target, ResetM));
+            else if (isResetShort) SetResetForward((int)BLBehaveMonsterBrain.ActionType.LookAround, (ResetForwardShort)System.Delegate.CreateDelegate(typeof(ResetForwardShort), target, ResetM));
             else SetResetForward((int)BLBehaveMonsterBrain.ActionType.LookAround, (ResetForward)System.Delegate.CreateDelegate(typeof(ResetForward), target, ResetM));
         }
 
-        isShort = false;
-        hasShort = false;
-        hasShortReset = false;
-        hasProperty = false;
-        hasPropertyReset = false;
+        isInitShort = false;
+        isTickShort = false;
+        isResetShort = false;
+        isTickProperty = false;
+        isResetProperty = false;
 
         M = targetType.GetMethod("InitAttackTargetAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod, null, new System.Type[] { typeof(Tree), typeof(string), typeof(float), typeof(IAgent), typeof(object) }, null);
         if (M != null) { if (M.ReturnType != typeof(BehaveResult)) M = null; }
@@ -431,7 +431,7 @@ public class BTBehaveMonsterBrainC0T4 : Tree
 
             InitM = M;
 
-            isShort = InitM != null;
+            isInitShort = InitM != null;
         }
 
         if (TickM == null)
@@ -441,7 +441,7 @@ public class BTBehaveMonsterBrainC0T4 : Tree
 
             TickM = M;
 
-            hasShort = TickM != null;
+            isTickShort = TickM != null;
         }
 
         if (ResetM == null)
@@ -451,34 +451,34 @@ public class BTBehaveMonsterBrainC0T4 : Tree
 
             ResetM = M;
 
-            hasShortReset = ResetM != null;
+            isResetShort = ResetM != null;
         }
 
         P = targetType.GetProperty("AttackTargetAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod, null, typeof(BehaveResult), new System.Type[0], null);
 
         if (P != null)
         {
-            if (TickM == null) { TickM = P.GetGetMethod(); hasProperty = true; }
-            if (ResetM == null) { ResetM = P.GetSetMethod(); hasPropertyReset = true; }
+            if (TickM == null) { TickM = P.GetGetMethod(); isTickProperty = true; }
+            if (ResetM == null) { ResetM = P.GetSetMethod(); isResetProperty = true; }
         }
 
         if (InitM != null)
         {
-            if (isShort) SetInitForward((int)BLBehaveMonsterBrain.ActionType.AttackTarget, (TickForwardShort)System.Delegate.CreateDelegate(typeof(TickForwardShort), target, InitM));
+            if (isInitShort) SetInitForward((int)BLBehaveMonsterBrain.ActionType.AttackTarget, (TickForwardShort)System.Delegate.CreateDelegate(typeof(TickForwardShort), target, InitM));
             else SetInitForward((int)BLBehaveMonsterBrain.ActionType.AttackTarget, (TickForward)System.Delegate.CreateDelegate(typeof(TickForward), target, InitM));
         }
 
         if (TickM != null)
         {
-            if (hasProperty) SetTickForward((int)BLBehaveMonsterBrain.ActionType.AttackTarget, (TickForwardProperty)System.Delegate.CreateDelegate(typeof(TickForwardProperty), target, TickM));
-            else if (hasShort) SetTickForward((int)BLBehaveMonsterBrain.ActionType.AttackTarget, (TickForwardShort)System.Delegate.CreateDelegate(typeof(TickForwardShort), target, TickM));
+            if (isTickProperty) SetTickForward((int)BLBehaveMonsterBrain.ActionType.AttackTarget, (TickForwardProperty)System.Delegate.CreateDelegate(typeof(TickForwardProperty), target, TickM));
+            else if (isTickShort) SetTickForward((int)BLBehaveMonsterBrain.ActionType.AttackTarget, (TickForwardShort)System.Delegate.CreateDelegate(typeof(TickForwardShort), target, TickM));
             else SetTickForward((int)BLBehaveMonsterBrain.ActionType.AttackTarget, (TickForward)System.Delegate.CreateDelegate(typeof(TickForward), target, TickM));
         }
 
         if (ResetM != null)
         {
-            if (hasPropertyReset) SetResetForward((int)BLBehaveMonsterBrain.ActionType.AttackTarget, (ResetForwardProperty)System.Delegate.CreateDelegate(typeof(ResetForwardProperty), target, ResetM));
-            else if (hasShortReset) SetResetForward((int)BLBehaveMonsterBrain.ActionType.AttackTarget, (ResetForwardShort)System.Delegate.CreateDelegate(typeof(ResetForwardShort), target, ResetM));
+            if (isResetProperty) SetResetForward((int)BLBehaveMonsterBrain.ActionType.AttackTarget, (ResetForwardProperty)System.Delegate.CreateDelegate(typeof(ResetForwardProperty), target, ResetM));
+            else if (isResetShort) SetResetForward((int)BLBehaveMonsterBrain.ActionType.AttackTarget, (ResetForwardShort)System.Delegate.CreateDelegate(typeof(ResetForwardShort), target, ResetM));
             else SetResetForward((int)BLBehaveMonsterBrain.ActionType.AttackTarget, (ResetForward)System.Delegate.CreateDelegate(typeof(ResetForward), target, ResetM));
         }
     }

@@ -373,15 +373,15 @@ public class BTBehaveMonsterBrainC0T8 : Tree
         System.Reflection.MethodInfo TickM;
         System.Reflection.MethodInfo ResetM;
 
-        bool isShort;
-        bool hasShort;
-        bool hasShortReset;
+        bool isInitShort;
+        bool isTickShort;
+        bool isResetShort;
 
-        isShort = false;
-        hasShort = false;
-        hasShortReset = false;
-        bool hasProperty = false;
-        bool hasPropertyReset = false;
+        isInitShort = false;
+        isTickShort = false;
+        isResetShort = false;
+        bool isTickProperty = false;
+        bool isResetProperty = false;
 
         M = targetType.GetMethod("InitFollowAndAttackTargetAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod, null, new System.Type[] { typeof(Tree), typeof(string), typeof(float), typeof(IAgent), typeof(object) }, null);
         if (M != null) { if (M.ReturnType != typeof(BehaveResult)) M = null; }
@@ -405,10 +405,10 @@ public class BTBehaveMonsterBrainC0T8 : Tree
 
             InitM = M;
 
-            // isShort, hasShort and hasShortReset are set only when the short overload is what was
-            // found. They pick the delegate type below, and that type must match the method's
+            // isInitShort, isTickShort and isResetShort are set only when the short overload is what
+            // was found. They pick the delegate type below, and that type must match the method's
             // signature or CreateDelegate throws.
-            isShort = InitM != null;
+            isInitShort = InitM != null;
         }
 
         if (TickM == null)
@@ -418,7 +418,7 @@ public class BTBehaveMonsterBrainC0T8 : Tree
 
             TickM = M;
 
-            hasShort = TickM != null;
+            isTickShort = TickM != null;
         };
 
         if (ResetM == null)
@@ -428,7 +428,7 @@ public class BTBehaveMonsterBrainC0T8 : Tree
 
             ResetM = M;
 
-            hasShortReset = ResetM != null;
+            isResetShort = ResetM != null;
         };
 
         // A public BehaveResult property named <Name>Action is used only for the parts no method
@@ -438,39 +438,39 @@ public class BTBehaveMonsterBrainC0T8 : Tree
 
         if (P != null)
         {
-            if (TickM == null) { TickM = P.GetGetMethod(); hasProperty = true; };
+            if (TickM == null) { TickM = P.GetGetMethod(); isTickProperty = true; };
             // GetSetMethod returns null for a property without a public setter. ResetM then stays
-            // null, no reset is registered, and hasPropertyReset is unused.
-            if (ResetM == null) { ResetM = P.GetSetMethod(); hasPropertyReset = true; };
+            // null, no reset is registered, and isResetProperty is unused.
+            if (ResetM == null) { ResetM = P.GetSetMethod(); isResetProperty = true; };
         }
 
         if (InitM != null)
         {
-            if (isShort) SetInitForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (TickForwardShort)System.Delegate.CreateDelegate(typeof(TickForwardShort), target, InitM));
+            if (isInitShort) SetInitForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (TickForwardShort)System.Delegate.CreateDelegate(typeof(TickForwardShort), target, InitM));
             else SetInitForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (TickForward)System.Delegate.CreateDelegate(typeof(TickForward), target, InitM));
         }
 
         if (TickM != null)
         {
-            if (hasProperty) SetTickForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (TickForwardProperty)System.Delegate.CreateDelegate(typeof(TickForwardProperty), target, TickM));
-            else if (hasShort) SetTickForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (TickForwardShort)System.Delegate.CreateDelegate(typeof(TickForwardShort), target, TickM));
+            if (isTickProperty) SetTickForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (TickForwardProperty)System.Delegate.CreateDelegate(typeof(TickForwardProperty), target, TickM));
+            else if (isTickShort) SetTickForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (TickForwardShort)System.Delegate.CreateDelegate(typeof(TickForwardShort), target, TickM));
             else SetTickForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (TickForward)System.Delegate.CreateDelegate(typeof(TickForward), target, TickM));
         }
 
         if (ResetM != null)
         {
-            if (hasPropertyReset) SetResetForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (ResetForwardProperty)System.Delegate.CreateDelegate(typeof(ResetForwardProperty), target, ResetM));
-            else if (hasShortReset) SetResetForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (ResetForwardShort)System.Delegate.CreateDelegate(typeof(ResetForwardShort), target, ResetM));
+            if (isResetProperty) SetResetForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (ResetForwardProperty)System.Delegate.CreateDelegate(typeof(ResetForwardProperty), target, ResetM));
+            else if (isResetShort) SetResetForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (ResetForwardShort)System.Delegate.CreateDelegate(typeof(ResetForwardShort), target, ResetM));
             else SetResetForward((int)BLBehaveMonsterBrain.ActionType.FollowAndAttackTarget, (ResetForward)System.Delegate.CreateDelegate(typeof(ResetForward), target, ResetM));
         }
 
         // The flags are cleared so nothing found for FollowAndAttackTarget affects how
         // CheckHPAndLookAround's handlers are bound.
-        isShort = false;
-        hasShort = false;
-        hasShortReset = false;
-        hasProperty = false;
-        hasPropertyReset = false;
+        isInitShort = false;
+        isTickShort = false;
+        isResetShort = false;
+        isTickProperty = false;
+        isResetProperty = false;
 
         M = targetType.GetMethod("InitCheckHPAndLookAroundAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod, null, new System.Type[] { typeof(Tree), typeof(string), typeof(float), typeof(IAgent), typeof(object) }, null);
         if (M != null) { if (M.ReturnType != typeof(BehaveResult)) M = null; }
@@ -494,7 +494,7 @@ public class BTBehaveMonsterBrainC0T8 : Tree
 
             InitM = M;
 
-            isShort = InitM != null;
+            isInitShort = InitM != null;
         }
 
         if (TickM == null)
@@ -504,7 +504,7 @@ public class BTBehaveMonsterBrainC0T8 : Tree
 
             TickM = M;
 
-            hasShort = TickM != null;
+            isTickShort = TickM != null;
         };
 
         if (ResetM == null)
@@ -514,34 +514,34 @@ public class BTBehaveMonsterBrainC0T8 : Tree
 
             ResetM = M;
 
-            hasShortReset = ResetM != null;
+            isResetShort = ResetM != null;
         };
 
         P = targetType.GetProperty("CheckHPAndLookAroundAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod, null, typeof(BehaveResult), new System.Type[0], null);
 
         if (P != null)
         {
-            if (TickM == null) { TickM = P.GetGetMethod(); hasProperty = true; };
-            if (ResetM == null) { ResetM = P.GetSetMethod(); hasPropertyReset = true; };
+            if (TickM == null) { TickM = P.GetGetMethod(); isTickProperty = true; };
+            if (ResetM == null) { ResetM = P.GetSetMethod(); isResetProperty = true; };
         }
 
         if (InitM != null)
         {
-            if (isShort) SetInitForward((int)BLBehaveMonsterBrain.ActionType.CheckHPAndLookAround, (TickForwardShort)System.Delegate.CreateDelegate(typeof(TickForwardShort), target, InitM));
+            if (isInitShort) SetInitForward((int)BLBehaveMonsterBrain.ActionType.CheckHPAndLookAround, (TickForwardShort)System.Delegate.CreateDelegate(typeof(TickForwardShort), target, InitM));
             else SetInitForward((int)BLBehaveMonsterBrain.ActionType.CheckHPAndLookAround, (TickForward)System.Delegate.CreateDelegate(typeof(TickForward), target, InitM));
         }
 
         if (TickM != null)
         {
-            if (hasProperty) SetTickForward((int)BLBehaveMonsterBrain.ActionType.CheckHPAndLookAround, (TickForwardProperty)System.Delegate.CreateDelegate(typeof(TickForwardProperty), target, TickM));
-            else if (hasShort) SetTickForward((int)BLBehaveMonsterBrain.ActionType.CheckHPAndLookAround, (TickForwardShort)System.Delegate.CreateDelegate(typeof(TickForwardShort), target, TickM));
+            if (isTickProperty) SetTickForward((int)BLBehaveMonsterBrain.ActionType.CheckHPAndLookAround, (TickForwardProperty)System.Delegate.CreateDelegate(typeof(TickForwardProperty), target, TickM));
+            else if (isTickShort) SetTickForward((int)BLBehaveMonsterBrain.ActionType.CheckHPAndLookAround, (TickForwardShort)System.Delegate.CreateDelegate(typeof(TickForwardShort), target, TickM));
             else SetTickForward((int)BLBehaveMonsterBrain.ActionType.CheckHPAndLookAround, (TickForward)System.Delegate.CreateDelegate(typeof(TickForward), target, TickM));
         }
 
         if (ResetM != null)
         {
-            if (hasPropertyReset) SetResetForward((int)BLBehaveMonsterBrain.ActionType.CheckHPAndLookAround, (ResetForwardProperty)System.Delegate.CreateDelegate(typeof(ResetForwardProperty), target, ResetM));
-            else if (hasShortReset) SetResetForward((int)BLBehaveMonsterBrain.ActionType.CheckHPAndLookAround, (ResetForwardShort)System.Delegate.CreateDelegate(typeof(ResetForwardShort), target, ResetM));
+            if (isResetProperty) SetResetForward((int)BLBehaveMonsterBrain.ActionType.CheckHPAndLookAround, (ResetForwardProperty)System.Delegate.CreateDelegate(typeof(ResetForwardProperty), target, ResetM));
+            else if (isResetShort) SetResetForward((int)BLBehaveMonsterBrain.ActionType.CheckHPAndLookAround, (ResetForwardShort)System.Delegate.CreateDelegate(typeof(ResetForwardShort), target, ResetM));
             else SetResetForward((int)BLBehaveMonsterBrain.ActionType.CheckHPAndLookAround, (ResetForward)System.Delegate.CreateDelegate(typeof(ResetForward), target, ResetM));
         }
     }
