@@ -511,7 +511,7 @@ public class BTBehaveMonsterBrainC0T9 : Behave.Runtime.Tree
         {
             System.Type type = target.GetType();
             System.Reflection.MethodInfo mTick, mInit, mReset;
-            System.Reflection.PropertyInfo pActionTick;
+            System.Reflection.PropertyInfo pAction;
             bool isTickShort=false, isInitShort=false, isResetShort=false, isTickGetter=false, isResetSetter=false;
             mInit= type.GetMethod("InitLookAroundAction",  BindingFlags.Instance | BindingFlags.Public | BindingFlags.InvokeMethod, null, new System.Type[]{ typeof(Behave.Runtime.Tree), typeof(string), typeof(float), typeof(Behave.Runtime.IAgent), typeof(object) }, null);
             if(mInit!=null && mInit.ReturnType!= typeof(Behave.Runtime.BehaveResult))mInit=null;
@@ -539,13 +539,13 @@ public class BTBehaveMonsterBrainC0T9 : Behave.Runtime.Tree
             }
             // The property is a fallback only. Its getter is used only if no tick method was
             // found, and its setter only if no reset method was found.
-            pActionTick = type.GetProperty("LookAroundAction", BindingFlags.Instance | BindingFlags.Public | BindingFlags.InvokeMethod, null,  typeof(Behave.Runtime.BehaveResult), new System.Type[]{}, null);
-            if(pActionTick != null)
+            pAction = type.GetProperty("LookAroundAction", BindingFlags.Instance | BindingFlags.Public | BindingFlags.InvokeMethod, null,  typeof(Behave.Runtime.BehaveResult), new System.Type[]{}, null);
+            if(pAction != null)
             {
-                if(mTick == null) {mTick= pActionTick.GetGetMethod();isTickGetter=true;}
+                if(mTick == null) {mTick= pAction.GetGetMethod();isTickGetter=true;}
                 // GetSetMethod returns null for a read-only property. In that case no reset is
                 // registered, although isResetSetter is set.
-                if(mReset == null) {mReset= pActionTick.GetSetMethod();isResetSetter=true;}
+                if(mReset == null) {mReset= pAction.GetSetMethod();isResetSetter=true;}
             }
             if(mInit != null)
             {
@@ -597,11 +597,11 @@ public class BTBehaveMonsterBrainC0T9 : Behave.Runtime.Tree
                 if(mReset!=null&&mReset.ReturnType!=typeof(void))mReset=null;
                 isResetShort=mReset!=null;
             }
-            pActionTick = type.GetProperty("FollowAndAttackTargetAction", BindingFlags.Instance | BindingFlags.Public | BindingFlags.InvokeMethod, null,  typeof(Behave.Runtime.BehaveResult), new System.Type[]{}, null);
-            if(pActionTick != null)
+            pAction = type.GetProperty("FollowAndAttackTargetAction", BindingFlags.Instance | BindingFlags.Public | BindingFlags.InvokeMethod, null,  typeof(Behave.Runtime.BehaveResult), new System.Type[]{}, null);
+            if(pAction != null)
             {
-                if(mTick == null) {mTick= pActionTick.GetGetMethod();isTickGetter=true;}
-                if(mReset == null) {mReset= pActionTick.GetSetMethod();isResetSetter=true;}
+                if(mTick == null) {mTick= pAction.GetGetMethod();isTickGetter=true;}
+                if(mReset == null) {mReset= pAction.GetSetMethod();isResetSetter=true;}
             }
             if(mInit != null)
             {
